@@ -8,7 +8,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
     using System.Text.RegularExpressions;
 
     using Valmebex.Logger.XiLog.Wmr.DB;
-    using DalleRex.CommonLib;
+    using PrimeWorks.CommonLib;
 
     public class GeneralControl : System.Windows.Forms.UserControl
     {
@@ -24,7 +24,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         /// <summary>
         /// Each panel holds its own network list, and the network lookups in this class use it.
         /// </summary>
-        private DalleRex.CommonData.NetworkConfig	m_objNetworkConfig	= new DalleRex.CommonData.NetworkConfig();
+        private PrimeWorks.CommonData.NetworkConfig	m_objNetworkConfig	= new PrimeWorks.CommonData.NetworkConfig();
         #region controls
         private System.Windows.Forms.Label lblHostNumber;
         private System.Windows.Forms.GroupBox grpHostNumber;
@@ -623,12 +623,12 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
             {
                 rdbtnGSMSync.Checked = a_objWmrLoggerConfig.SyncGSM;
 				txtGMToffset.Text = a_objWmrLoggerConfig.GMTOffset.ToString();
-                txtPhoneNumber.Text = ((DalleRex.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber;
+                txtPhoneNumber.Text = ((PrimeWorks.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber;
                 txtAlarmNumber.Text = a_objWmrLoggerConfig.AlarmNumber;
                 // The host number is written before the network and XMS state. Their change
                 // handlers can then replace it with the selected network's number.
                 txtHostNumber.Text = a_objWmrLoggerConfig.HostNumber;
-                DalleRex.CommonData.NetworkConfig.Network edtNtw = m_objNetworkConfig.FindByName(a_objWmrLoggerConfig.Network);
+                PrimeWorks.CommonData.NetworkConfig.Network edtNtw = m_objNetworkConfig.FindByName(a_objWmrLoggerConfig.Network);
                 // An unknown network name falls back to the first network in the list.
                 if (edtNtw != null)
                 {
@@ -661,10 +661,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         {
             a_objWmrLoggerConfig.SyncGSM = rdbtnGSMSync.Checked;
 			a_objWmrLoggerConfig.GMTOffset = Convert.ToInt32(txtGMToffset.Text);
-            ((DalleRex.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber = txtPhoneNumber.Text;
+            ((PrimeWorks.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber = txtPhoneNumber.Text;
             a_objWmrLoggerConfig.AlarmNumber = txtAlarmNumber.Text;
             a_objWmrLoggerConfig.HostNumber = txtHostNumber.Text;
-            a_objWmrLoggerConfig.Network = ((DalleRex.CommonData.NetworkConfig.Network)cmbNetwork.SelectedItem).Name;
+            a_objWmrLoggerConfig.Network = ((PrimeWorks.CommonData.NetworkConfig.Network)cmbNetwork.SelectedItem).Name;
 			a_objWmrLoggerConfig.useXMS = chkXMS.Checked;
             a_objWmrLoggerConfig.ReportType = (int)(MessageFormat.MessageFormatEnum)cmbMessageFormat.SelectedValue;
             a_objWmrLoggerConfig.MessageTransmitTime = dtpTimeOfTransmission.Value;
@@ -687,7 +687,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         {
             this.Text = resourceManager.GetString("srLoggerDetails");
 
-            DalleRex.CommonData.NetworkConfig.Network[] edtNetwork = m_objNetworkConfig.GetNetworks();
+            PrimeWorks.CommonData.NetworkConfig.Network[] edtNetwork = m_objNetworkConfig.GetNetworks();
             cmbNetwork.DataSource = edtNetwork;
             cmbNetwork.DisplayMember = "Name";
             cmbNetwork.ValueMember = "PhoneNumber";

@@ -6,8 +6,7 @@ using System.Threading;
 
 using PrimeWorks.PlugIn;
 
-using WmrData;
-using Valmebex.Logger.Wmr;
+using Valmebex.Logger.XiLog.Wmr;
 
 
 namespace Valmebex.Logger.XiLog.Wmr.UI
@@ -264,7 +263,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			m_objWmrLogger = a_objWmrLogger;
 			// Only a local link shows the local control; every other comms type shows the remote
 			// one.
-			if(m_objWmrLogger.CommsType == Valmebex.Logger.CommsType.Local)
+			if(m_objWmrLogger.CommsType == Valmebex.Logger.CommsType.Serial)
 			{
 				m_objReadbackRemoteControl.Visible = false;
 				m_objReadbackLocalControl.Visible = true;
@@ -333,7 +332,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 				m_btnReadback.Enabled = false;
 
-				if (m_objWmrLogger.CommsType == Valmebex.Logger.CommsType.Local)
+				if (m_objWmrLogger.CommsType == Valmebex.Logger.CommsType.Serial)
 				{
 					// readback local
 					m_frmProgress = new Valmebex.Utilities.ProgressForm(0);
@@ -479,36 +478,36 @@ PWTabPage[] IPlugInForm.PropertyPages
 /// This may be raised from the read thread. BeginInvoke posts each update without making the reader
 /// wait. Updates are ignored when no progress form exists, and unlisted progress types do nothing.
 /// </summary>
-private void objWmrProcess_ProgressBarUpdate(object sender, WmrData.ProgressBarUpdateEventArgs e)
+private void objWmrProcess_ProgressBarUpdate(object sender, ProgressBarUpdateEventArgs e)
 {
     if (m_frmProgress == null)
         return;
 
     switch (e.ProgressType)
     {
-        case WmrData.enProgressType.Init:
+        case enProgressType.SetProgressText:
             Progress_SetText objInit = new Progress_SetText(SetTextDelegate);
             IAsyncResult objInitIAsyncResult = BeginInvoke(objInit, new object[] { e.ProgressValue });
             break;
 
-        case WmrData.enProgressType.Set_Value:
+        case enProgressType.SetProgressValue:
             Progress_SetValue objSet = new Progress_SetValue(SetValueDelegate);
             // Convert.ToInt32 throws if ProgressValue is not numeric, and it rounds fractional
             // values.
             IAsyncResult objSetIAsyncResult = BeginInvoke(objSet, new object[] { System.Convert.ToInt32(e.ProgressValue) });
             break;
 
-        case WmrData.enProgressType.Set_MaxValue:
+        case enProgressType.SetProgressMax:
             Progress_SetMax objSetMax = new Progress_SetMax(SetMaxValueDelegate);
             IAsyncResult objSetMaxIAsyncResult = BeginInvoke(objSetMax, new object[] { System.Convert.ToInt32(e.ProgressValue) });
             break;
 
-        case WmrData.enProgressType.IncrementValue:
+        case enProgressType.Increment:
             Progress_Increment objInc = new Progress_Increment(IncrementDelegate);
             IAsyncResult objIncIAsyncResult = BeginInvoke(objInc);
             break;
 
-        case WmrData.enProgressType.Clear:
+        case enProgressType.SetProgressClear:
             Progress_Clear objClear = new Progress_Clear(ClearDelegate);
             IAsyncResult objClearIAsyncResult = BeginInvoke(objClear);
             break;

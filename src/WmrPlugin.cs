@@ -782,7 +782,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                         // For a dual sensor, channel 1 data goes to the virtual site B and every
                         // other channel goes to site A. strUniqueIDForm always stays the main site
                         // name.
-                        if (objWmrConfig.SensorType == (int)WmrSensorType.SensorEnum.Dual) //Dual sensor
+                        if (objWmrConfig.SensorType == (int)WmrSensorType.SensorEnum.sensDualsite) //Dual sensor
                         {
                             if (e.Channel == 1) {
                                 strSite = objWmrConfig.VirtualSiteName;
@@ -886,7 +886,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     objWmrConfig.MinFlowRateWindow = DateTime.Parse(e.MinFlowRateWindow);
 
                     // Only a dual sensor gives a second, virtual site for channel B.
-                    objWmrConfig.HasVirtualSite = (objWmrConfig.SensorType == (int)WmrSensorType.SensorEnum.Dual);
+                    objWmrConfig.HasVirtualSite = (objWmrConfig.SensorType == (int)WmrSensorType.SensorEnum.sensDualsite);
 
                     // An empty virtual site name gets one made from site A's name, so "Reservoir"
                     // becomes "Reservoir - B".

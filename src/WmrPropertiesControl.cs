@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using Valmebex.Logger.XiLog.Wmr.UI;
 using Valmebex.SerialComms;
-using DalleRex.CommonLib;
+using PrimeWorks.CommonLib;
 
 namespace Valmebex.Logger.XiLog.Wmr.UI
 {
