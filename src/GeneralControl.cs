@@ -133,9 +133,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			//
             InitializeComponent();
             PopulateControl();
-			// DateTime.Compare returns only the sign of the difference, so this puts -1, 0 or 1 in
-			// the box rather than an hour count; a machine east of UTC gets 1.
-			this.GMToffset = DateTime.Compare(System.DateTime.Now, System.DateTime.UtcNow);
+			// The box starts with this PC's offset from GMT in whole hours, e.g. 2 at UTC+2.
+			this.GMToffset = (int)Math.Round(DateTime.Now.Subtract(DateTime.UtcNow).TotalHours);
         }
 
         /// <summary>

@@ -169,6 +169,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 			m_objSiteDetailsControl = new SiteDetailsControl(m_objWmrLoggerConfig);
 			m_objAlarmDetailsControl = new AlarmDetailsControl();
+			m_objAlarmDetailsControl.PopulateVisual(m_objWmrLoggerConfig);
 
 			m_objSourcePlugIn = a_objSourcePlugIn;
 			object objPlugInDataBase;
@@ -804,6 +805,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 						m_objGeneralControl.PopulateVisual(m_objWmrLoggerConfig);
 						m_objSiteDetailsControl.PopulateVisual(m_objWmrLoggerConfig);
+						m_objAlarmDetailsControl.PopulateVisual(m_objWmrLoggerConfig);
 					}
 				}
 			}

@@ -222,6 +222,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         public void SetChannel(ReadbackForm.ReadbackChannel a_enChannel)
         {
             this.m_enChannel = a_enChannel;
+            if (a_enChannel == ReadbackForm.ReadbackChannel.Channel_B)
+                this.radioChannelB.Checked = true;
         }
 
         /// <summary>

@@ -1034,8 +1034,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
                     ((XiLogWMRChannelConfig)m_objWMRConfig.Channels[0]).PIR = ((XiLogWMRChannelConfig)a_objWMRLoggerConfig.Channels[0]).PIR;
                     ((XiLogWMRChannelConfig)m_objWMRConfig.Channels[1]).PIR = ((XiLogWMRChannelConfig)a_objWMRLoggerConfig.Channels[1]).PIR;
                     
-                    ((XiLogWMRChannelConfig)m_objWMRConfig.Channels[1]).FlashFire = ((XiLogWMRChannelConfig)a_objWMRLoggerConfig.Channels[0]).FlashFire;
-                    ((XiLogWMRChannelConfig)m_objWMRConfig.Channels[0]).FlashFire = ((XiLogWMRChannelConfig)a_objWMRLoggerConfig.Channels[1]).FlashFire;
+                    ((XiLogWMRChannelConfig)m_objWMRConfig.Channels[0]).FlashFire = ((XiLogWMRChannelConfig)a_objWMRLoggerConfig.Channels[0]).FlashFire;
+                    ((XiLogWMRChannelConfig)m_objWMRConfig.Channels[1]).FlashFire = ((XiLogWMRChannelConfig)a_objWMRLoggerConfig.Channels[1]).FlashFire;
 
                     // The box is derived from the sensor type together with both channels'
                     // flash-fire flags, not from either channel alone.

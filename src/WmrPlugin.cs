@@ -638,6 +638,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
         /// <param name="e">Parameters that are associcated with the event.</param>
         private void m_objProgramLocalContext_Click(object sender, PWContextMenuClickedEventArgs e) {
             ProgramMenus(false);
+            m_enCommsType = CommsType.Serial;
 
             // Assumes the site has a WMR config. A null result throws here, and the exception is
             // not caught in this handler.
@@ -690,6 +691,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
         /// <param name="e">Parameters that are associcated with the event.</param>
         private void m_objReadbackLocalContext_Click(object sender, PWContextMenuClickedEventArgs e) {
             ReadbackMenus(false);
+            m_enCommsType = CommsType.Serial;
 
             XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData((PWObject)e.PWObject, typeof(XiLogWMRLoggerConfig));
 
@@ -1011,9 +1013,9 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     XiLogWMRLoggerConfig objWmrConfig = FindLoggerByPhoneNumber(e.PhoneNumber, true);
 
                     // MessageReceiveTime only carries a time of day. The received TimeSpan is
-                    // added to the minimum DateTime, so a ReceiveTime of 14:30 is stored as year
-                    // 1, January 1, 14:30.
-                    objWmrConfig.MessageReceiveTime = new DateTime(1, 1, 1);
+                    // added to 1 January 2000, the date the General page's time pickers use, so a
+                    // ReceiveTime of 14:30 is stored as 1 January 2000, 14:30.
+                    objWmrConfig.MessageReceiveTime = new DateTime(2000, 1, 1);
                     objWmrConfig.MessageReceiveTime = objWmrConfig.MessageReceiveTime.Add(e.ReceiveTime);
 
                     if (SaveConfig(objWmrConfig) == true) {
@@ -1237,7 +1239,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                             if (e.AlarmClearedDescription.ToLower().IndexOf(m_objLanguageManager.GetString("srChA").ToLower()) >= 0)
                                 strChannel = ChannelConfig.IndexToID(0);
                             else
-                                strChannel = ChannelConfig.IndexToID(0);
+                                strChannel = ChannelConfig.IndexToID(1);
 
                             // A zero flow event passes e.Value as both the value and the limit.
                             eventEntry = new ThresholdEventEntry(e.AlarmDateTime, ThresholdEventState.CheckForLeak,
