@@ -99,30 +99,15 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		public static string GetSignalStrengthMessage(int a_intPercent)
 		{
 			if (a_intPercent < 20)
-				return GetString("srSignalVeryPoor", "Very poor");
+				return resourceManager.GetString("srSignalVeryPoor");
 			if (a_intPercent < 40)
-				return GetString("srSignalPoor", "Poor");
+				return resourceManager.GetString("srSignalPoor");
 			if (a_intPercent < 60)
-				return GetString("srSignalFair", "Fair");
+				return resourceManager.GetString("srSignalFair");
 			if (a_intPercent < 80)
-				return GetString("srSignalGood", "Good");
-			return GetString("srSignalExcellent", "Excellent");
+				return resourceManager.GetString("srSignalGood");
+			return resourceManager.GetString("srSignalExcellent");
 		}
 
-		/// <summary>
-		/// The text of a key of the string table, or the given text when the key is missing.
-		/// </summary>
-		internal static string GetString(string a_strKey, string a_strDefault)
-		{
-			string strText = null;
-			try
-			{
-				strText = resourceManager.GetString(a_strKey);
-			}
-			catch (MissingManifestResourceException)
-			{
-			}
-			return strText != null ? strText : a_strDefault;
-		}
 	}
 }

@@ -49,7 +49,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			string strTitle = resourceManager.GetString("srSignalStrengthTest");
 			pwhSignalStrength.LabelText = string.Format("{0} : {1}", strTitle, a_strSiteName);
 			this.Text = strTitle;
-			btnStart.Text = SignalStrengthTestControl.GetString("srStart", "Start");
+			btnStart.Text = resourceManager.GetString("srStart");
 		}
 
 		#region Windows Form Designer generated code
@@ -207,7 +207,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				}
 			}
 			if (blnSent)
-				MessageBox.Show(this, SignalStrengthTestControl.GetString("srSignalTestSent", "The signal strength test was started. The logger replies by text when the test is complete."), resourceManager.GetString("srSignalStrengthTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				MessageBox.Show(this, resourceManager.GetString("srSignalTestSent"), resourceManager.GetString("srSignalStrengthTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			else
 				MessageBox.Show(this, resourceManager.GetString("srFailedToSend"), resourceManager.GetString("srSignalStrengthTest"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 		}

@@ -325,7 +325,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				RaiseProgress(enProgressType.SetProgressMax, a_arGroups.Count);
 				foreach (string strGroup in a_arGroups)
 				{
-					RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", GetString(a_strTextKey, a_strTextKey), GetGroupDescription(strGroup)));
+					RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", resourceManager.GetString(a_strTextKey), GetGroupDescription(strGroup)));
 
 					if (strGroup == XiLogWmrPropertyChecker.GROUP_COM)
 						blnOk = a_objLogger.SetCommissioningMode(a_objConfig.CommissioningModeOn);
@@ -419,10 +419,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			if (a_objLogger == null)
 				throw new ArgumentNullException("a_objLogger");
 			if (a_objLogger.CommsType != CommsType.Serial)
-				throw new InvalidOperationException(GetString("srConnectionFailed", "Connection failed."));
+				throw new InvalidOperationException(resourceManager.GetString("srConnectionFailed"));
 
 			if (!a_objLogger.Connect(a_objOwner, a_objLogger.SerialPort.Settings.Port))
-				throw new Exception(GetString("srConnectionFailed", "Connection failed."));
+				throw new Exception(resourceManager.GetString("srConnectionFailed"));
 
 			try
 			{
@@ -435,7 +435,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				foreach (string strGroup in READ_GROUPS)
 				{
 					if (a_blnShowProgress)
-						RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", GetString("srReadingSettings", "Reading settings"), GetGroupDescription(strGroup)));
+						RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", resourceManager.GetString("srReadingSettings"), GetGroupDescription(strGroup)));
 
 					string[] arrFields = a_objLogger.ReadSettings(strGroup);
 					if (arrFields == null)
@@ -574,7 +574,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 		private static string ReadFailedMessage(string a_strGroup)
 		{
-			return string.Format("{0} {1}", GetString("srReadConfigFailed", "The logger's configuration could not be read:"), GetGroupDescription(a_strGroup));
+			return string.Format("{0} {1}", resourceManager.GetString("srReadConfigFailed"), GetGroupDescription(a_strGroup));
 		}
 
 		#endregion
@@ -606,14 +606,14 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				throw new InvalidOperationException("No site database.");
 
 			if (!a_objLogger.Connect(a_objOwner, a_objLogger.SerialPort.Settings.Port))
-				throw new Exception(GetString("srConnectionFailed", "Connection failed."));
+				throw new Exception(resourceManager.GetString("srConnectionFailed"));
 
 			try
 			{
 				RaiseProgress(enProgressType.SetProgressMax, 4);
 
 				// the logger's site names, sensor type and channel calibration
-				RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", GetString("srReadingSettings", "Reading settings"), GetGroupDescription(XiLogWmrPropertyChecker.GROUP_BOP)));
+				RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", resourceManager.GetString("srReadingSettings"), GetGroupDescription(XiLogWmrPropertyChecker.GROUP_BOP)));
 				string[] arrBOP = a_objLogger.ReadSettings(XiLogWmrPropertyChecker.GROUP_BOP);
 				string[] arrCCD = a_objLogger.ReadSettings(XiLogWmrPropertyChecker.GROUP_CCD);
 				string[] arrUNT = a_objLogger.ReadSettings(XiLogWmrPropertyChecker.GROUP_UNT);
@@ -651,7 +651,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				RaiseProgress(enProgressType.Increment, null);
 
 				// the logged records
-				RaiseProgress(enProgressType.SetProgressText, GetString("srReadingLoggedData", "Reading logged data"));
+				RaiseProgress(enProgressType.SetProgressText, resourceManager.GetString("srReadingLoggedData"));
 				List<WmrLoggedRecord> arRecords = a_objLogger.ReadLoggedRecords();
 				SortedList<DateTime, double> objValuesA = new SortedList<DateTime, double>();
 				SortedList<DateTime, double> objValuesB = new SortedList<DateTime, double>();
@@ -671,11 +671,11 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				RaiseProgress(enProgressType.Increment, null);
 
 				if (objValuesA.Count == 0 && objValuesB.Count == 0)
-					throw new Exception(GetString("srNoLoggedData", "No logged data could be read from the logger."));
+					throw new Exception(resourceManager.GetString("srNoLoggedData"));
 
 				// the site database
 				int intStored = 0;
-				RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", GetString("srStoringLoggedData", "Storing logged data"), strSiteNameA));
+				RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", resourceManager.GetString("srStoringLoggedData"), strSiteNameA));
 				if (objValuesA.Count > 0)
 					intStored += StoreChannel(objDataBase, strSiteNameA, strSiteNameA, ChannelConfig.IndexToID(0), objValuesA, intLoggerTotalUnits);
 				RaiseProgress(enProgressType.Increment, null);
@@ -683,7 +683,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				if (objValuesB.Count > 0)
 				{
 					string strSiteB = blnDualSite ? strSiteNameB : strSiteNameA;
-					RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", GetString("srStoringLoggedData", "Storing logged data"), strSiteB));
+					RaiseProgress(enProgressType.SetProgressText, string.Format("{0}: {1}", resourceManager.GetString("srStoringLoggedData"), strSiteB));
 					intStored += StoreChannel(objDataBase, strSiteB, strSiteNameA, ChannelConfig.IndexToID(1), objValuesB, intLoggerTotalUnits);
 				}
 				RaiseProgress(enProgressType.Increment, null);
@@ -717,7 +717,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		{
 			PWObject objSite = a_objDataBase.FindObject(a_strSiteName, ObjectType.Site, a_objDataBase.RootPWObject, true);
 			if (objSite == null)
-				throw new Exception(string.Format("{0}: {1}", GetString("srIllegalSiteName", "The site name is not allowed."), a_strSiteName));
+				throw new Exception(string.Format("{0}: {1}", resourceManager.GetString("srIllegalSiteName"), a_strSiteName));
 
 			int intTotalUnits = GetStoredTotalUnits(a_objDataBase, objSite);
 			if (intTotalUnits == 0 && a_strMainSiteName != a_strSiteName)
@@ -874,21 +874,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				objHandler(this, new ProgressBarUpdateEventArgs(a_enProgressType, a_objValue));
 		}
 
-		/// <summary>
-		/// The text of a key of the string table, or the given text when the key is missing.
-		/// </summary>
-		private static string GetString(string a_strKey, string a_strDefault)
-		{
-			string strText = null;
-			try
-			{
-				strText = resourceManager.GetString(a_strKey);
-			}
-			catch (MissingManifestResourceException)
-			{
-			}
-			return strText != null ? strText : a_strDefault;
-		}
 
 		/// <summary>
 		/// What a settings group holds, as the user reads it.
@@ -897,8 +882,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		{
 			string strKey = a_strGroup;
 			if (strKey == XiLogWmrPropertyChecker.GROUP_FLI_A || strKey == XiLogWmrPropertyChecker.GROUP_FLI_B)
-				return string.Format("{0} {1}", GetString("srGroupFLI", "meter reading"), strKey == XiLogWmrPropertyChecker.GROUP_FLI_A ? "A" : "B");
-			return GetString("srGroup" + strKey, a_strGroup);
+				return string.Format("{0} {1}", resourceManager.GetString("srGroupFLI"), strKey == XiLogWmrPropertyChecker.GROUP_FLI_A ? "A" : "B");
+			return resourceManager.GetString("srGroup" + strKey);
 		}
 
 		/// <summary>The field at the index, "" when there are fewer fields.</summary>

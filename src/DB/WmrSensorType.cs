@@ -59,40 +59,25 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 			get
 			{
 				string strKey;
-				string strDefault;
 				switch (m_enSensor)
 				{
 					case SensorEnum.sensSiteA:
 						strKey = "srSensorSiteA";
-						strDefault = "Site A";
 						break;
 					case SensorEnum.sensSiteB:
 						strKey = "srSensorSiteB";
-						strDefault = "Site B";
 						break;
 					case SensorEnum.sensDualsite:
 						strKey = "srSensorDualSite";
-						strDefault = "Dual site (A and B)";
 						break;
 					case SensorEnum.sensDualsiteOr:
 						strKey = "srSensorDualSiteOr";
-						strDefault = "Dual sensor, one site (A or B)";
 						break;
 					default:
 						strKey = "srSensorNone";
-						strDefault = "No sensor";
 						break;
 				}
-				string strText = null;
-				try
-				{
-					strText = resourceManager.GetString(strKey);
-				}
-				catch (MissingManifestResourceException)
-				{
-				}
-				// A key missing from the string table still leaves a readable item in the list.
-				return strText != null ? strText : strDefault;
+				return resourceManager.GetString(strKey);
 			}
 		}
 
