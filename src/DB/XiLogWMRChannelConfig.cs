@@ -32,7 +32,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// </summary>
 		public double FRM
 		{
-			get { return Get("FRM", 0.0); }
+			get { return GetValue("FRM", 0.0); }
 			set { SetValue("FRM", value); }
 		}
 
@@ -42,7 +42,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// </summary>
 		public double PIR
 		{
-			get { return Get("PIR", 0.0); }
+			get { return GetValue("PIR", 0.0); }
 			set { SetValue("PIR", value); }
 		}
 
@@ -52,7 +52,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// </summary>
 		public bool FlashFire
 		{
-			get { return Get("FlashFire", false); }
+			get { return GetValue("FlashFire", false); }
 			set { SetValue("FlashFire", value); }
 		}
 
@@ -61,7 +61,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// </summary>
 		public long MeterFlowIndex
 		{
-			get { return Get("MeterFlowIndex", 0L); }
+			get { return GetValue("MeterFlowIndex", 0L); }
 			set { SetValue("MeterFlowIndex", value); }
 		}
 
@@ -70,7 +70,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// </summary>
 		public float FCAL
 		{
-			get { return Get("FCAL", 0f); }
+			get { return GetValue("FCAL", 0f); }
 			set { SetValue("FCAL", value); }
 		}
 
@@ -79,22 +79,8 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// </summary>
 		public string SensorName
 		{
-			get { return Get("SensorName", ""); }
+			get { return GetValue("SensorName", ""); }
 			set { SetValue("SensorName", value); }
-		}
-
-		/// <summary>
-		/// The stored value converted to T (a value loaded from older XML may carry another numeric
-		/// type), or the default when there is none.
-		/// </summary>
-		private T Get<T>(string a_strName, T a_objDefault)
-		{
-			object objValue = GetValue<object>(a_strName, null);
-			if (objValue == null)
-				return a_objDefault;
-			if (objValue is T)
-				return (T)objValue;
-			return (T)Convert.ChangeType(objValue, typeof(T), CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -120,56 +120,56 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>The name of the virtual site that channel B is filed under (dual site sensor).</summary>
 		public string VirtualSiteName
 		{
-			get { return Get("VirtualSiteName", ""); }
+			get { return GetValue("VirtualSiteName", ""); }
 			set { SetValue("VirtualSiteName", value); }
 		}
 
 		/// <summary>True when channel B is filed under a virtual site (sensor type dual site).</summary>
 		public bool HasVirtualSite
 		{
-			get { return Get("HasVirtualSite", false); }
+			get { return GetValue("HasVirtualSite", false); }
 			set { SetValue("HasVirtualSite", value); }
 		}
 
 		/// <summary>The meter reference of channel A.</summary>
 		public string MeterNumberA
 		{
-			get { return Get("MeterNumberA", ""); }
+			get { return GetValue("MeterNumberA", ""); }
 			set { SetValue("MeterNumberA", value); }
 		}
 
 		/// <summary>The meter reference of channel B.</summary>
 		public string MeterNumberB
 		{
-			get { return Get("MeterNumberB", ""); }
+			get { return GetValue("MeterNumberB", ""); }
 			set { SetValue("MeterNumberB", value); }
 		}
 
 		/// <summary>The sensor type, an int WmrSensorType.SensorEnum.</summary>
 		public int SensorType
 		{
-			get { return Get("SensorType", (int)WmrSensorType.SensorEnum.sensNoSensor); }
+			get { return GetValue("SensorType", (int)WmrSensorType.SensorEnum.sensNoSensor); }
 			set { SetValue("SensorType", value); }
 		}
 
 		/// <summary>The units of flow rates and alarm levels, an int DataUnitsEnum.</summary>
 		public int FlowRateUnits
 		{
-			get { return Get("FlowRateUnits", (int)DataUnitsEnum.Free_Litres_Per_Sec); }
+			get { return GetValue("FlowRateUnits", (int)DataUnitsEnum.Free_Litres_Per_Sec); }
 			set { SetValue("FlowRateUnits", value); }
 		}
 
 		/// <summary>The units of the flow total register, an int DataUnitsEnum.</summary>
 		public int FlowTotalUnits
 		{
-			get { return Get("FlowTotalUnits", (int)DataUnitsEnum.Cubic_Metres); }
+			get { return GetValue("FlowTotalUnits", (int)DataUnitsEnum.Cubic_Metres); }
 			set { SetValue("FlowTotalUnits", value); }
 		}
 
 		/// <summary>Free text the logger reported (NTS).</summary>
 		public string Notes
 		{
-			get { return Get("Notes", ""); }
+			get { return GetValue("Notes", ""); }
 			set { SetValue("Notes", value); }
 		}
 
@@ -180,56 +180,56 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>High flow alarm on channel A.</summary>
 		public bool EnableHighAlarmA
 		{
-			get { return Get("EnableHighAlarmA", false); }
+			get { return GetValue("EnableHighAlarmA", false); }
 			set { SetValue("EnableHighAlarmA", value); }
 		}
 
 		/// <summary>Low flow alarm on channel A.</summary>
 		public bool EnableLowAlarmA
 		{
-			get { return Get("EnableLowAlarmA", false); }
+			get { return GetValue("EnableLowAlarmA", false); }
 			set { SetValue("EnableLowAlarmA", value); }
 		}
 
 		/// <summary>High flow alarm on channel B.</summary>
 		public bool EnableHighAlarmB
 		{
-			get { return Get("EnableHighAlarmB", false); }
+			get { return GetValue("EnableHighAlarmB", false); }
 			set { SetValue("EnableHighAlarmB", value); }
 		}
 
 		/// <summary>Low flow alarm on channel B.</summary>
 		public bool EnableLowAlarmB
 		{
-			get { return Get("EnableLowAlarmB", false); }
+			get { return GetValue("EnableLowAlarmB", false); }
 			set { SetValue("EnableLowAlarmB", value); }
 		}
 
 		/// <summary>High flow alarm level of channel A, in FlowRateUnits.</summary>
 		public float HighAlarmA
 		{
-			get { return Get("HighAlarmA", 0f); }
+			get { return GetValue("HighAlarmA", 0f); }
 			set { SetValue("HighAlarmA", value); }
 		}
 
 		/// <summary>Low flow alarm level of channel A, in FlowRateUnits.</summary>
 		public float LowAlarmA
 		{
-			get { return Get("LowAlarmA", 0f); }
+			get { return GetValue("LowAlarmA", 0f); }
 			set { SetValue("LowAlarmA", value); }
 		}
 
 		/// <summary>High flow alarm level of channel B, in FlowRateUnits.</summary>
 		public float HighAlarmB
 		{
-			get { return Get("HighAlarmB", 0f); }
+			get { return GetValue("HighAlarmB", 0f); }
 			set { SetValue("HighAlarmB", value); }
 		}
 
 		/// <summary>Low flow alarm level of channel B, in FlowRateUnits.</summary>
 		public float LowAlarmB
 		{
-			get { return Get("LowAlarmB", 0f); }
+			get { return GetValue("LowAlarmB", 0f); }
 			set { SetValue("LowAlarmB", value); }
 		}
 
@@ -240,35 +240,35 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>True when programming is to write the alarm texts (ALT) to the logger.</summary>
 		public bool ChangeAlarmValue
 		{
-			get { return Get("ChangeAlarmValue", false); }
+			get { return GetValue("ChangeAlarmValue", false); }
 			set { SetValue("ChangeAlarmValue", value); }
 		}
 
 		/// <summary>Cable cut alarm trigger: 1 high, 0 low.</summary>
 		public byte CableCutAlarmTrigger
 		{
-			get { return Get("CableCutAlarmTrigger", (byte)0); }
+			get { return GetValue("CableCutAlarmTrigger", (byte)0); }
 			set { SetValue("CableCutAlarmTrigger", value); }
 		}
 
 		/// <summary>The text the logger sends for a cable cut alarm.</summary>
 		public string CableCutAlarmText
 		{
-			get { return Get("CableCutAlarmText", ""); }
+			get { return GetValue("CableCutAlarmText", ""); }
 			set { SetValue("CableCutAlarmText", value); }
 		}
 
 		/// <summary>The text the logger sends for a door alarm.</summary>
 		public string DoorAlarmText
 		{
-			get { return Get("DoorAlarmText", ""); }
+			get { return GetValue("DoorAlarmText", ""); }
 			set { SetValue("DoorAlarmText", value); }
 		}
 
 		/// <summary>The text the logger sends when commissioning mode is on.</summary>
 		public string CommisionModeAlarmText
 		{
-			get { return Get("CommisionModeAlarmText", ""); }
+			get { return GetValue("CommisionModeAlarmText", ""); }
 			set { SetValue("CommisionModeAlarmText", value); }
 		}
 
@@ -279,105 +279,105 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>True: the logger sets its clock from the GSM network; false: from this PC.</summary>
 		public bool SyncGSM
 		{
-			get { return Get("SyncGSM", false); }
+			get { return GetValue("SyncGSM", false); }
 			set { SetValue("SyncGSM", value); }
 		}
 
 		/// <summary>The logger's offset from GMT in hours.</summary>
 		public int GMTOffset
 		{
-			get { return Get("GMTOffset", 0); }
+			get { return GetValue("GMTOffset", 0); }
 			set { SetValue("GMTOffset", value); }
 		}
 
 		/// <summary>The number the logger sends its alarms to (MobileNumber of BOP).</summary>
 		public string AlarmNumber
 		{
-			get { return Get("AlarmNumber", ""); }
+			get { return GetValue("AlarmNumber", ""); }
 			set { SetValue("AlarmNumber", value); }
 		}
 
 		/// <summary>The number the logger sends its reports to.</summary>
 		public string HostNumber
 		{
-			get { return Get("HostNumber", ""); }
+			get { return GetValue("HostNumber", ""); }
 			set { SetValue("HostNumber", value); }
 		}
 
 		/// <summary>The name of the GSM network (NetworkConfig) used for XMS.</summary>
 		public string Network
 		{
-			get { return Get("Network", ""); }
+			get { return GetValue("Network", ""); }
 			set { SetValue("Network", value); }
 		}
 
 		/// <summary>True when reports go through the network's XMS number.</summary>
 		public bool useXMS
 		{
-			get { return Get("useXMS", false); }
+			get { return GetValue("useXMS", false); }
 			set { SetValue("useXMS", value); }
 		}
 
 		/// <summary>The report format, an int MessageFormat.MessageFormatEnum (1 = Format1).</summary>
 		public int ReportType
 		{
-			get { return Get("ReportType", 1); }
+			get { return GetValue("ReportType", 1); }
 			set { SetValue("ReportType", value); }
 		}
 
 		/// <summary>When the logger sends its report (time of day).</summary>
 		public DateTime MessageTransmitTime
 		{
-			get { return Get("MessageTransmitTime", TIME_BASE_DATE.AddHours(7)); }
+			get { return GetValue("MessageTransmitTime", TIME_BASE_DATE.AddHours(7)); }
 			set { SetValue("MessageTransmitTime", value); }
 		}
 
 		/// <summary>When the logger listens for texts (time of day).</summary>
 		public DateTime MessageReceiveTime
 		{
-			get { return Get("MessageReceiveTime", TIME_BASE_DATE.AddHours(10)); }
+			get { return GetValue("MessageReceiveTime", TIME_BASE_DATE.AddHours(10)); }
 			set { SetValue("MessageReceiveTime", value); }
 		}
 
 		/// <summary>The start of the minimum night flow window (time of day).</summary>
 		public DateTime MinFlowRateWindow
 		{
-			get { return Get("MinFlowRateWindow", TIME_BASE_DATE.AddHours(2)); }
+			get { return GetValue("MinFlowRateWindow", TIME_BASE_DATE.AddHours(2)); }
 			set { SetValue("MinFlowRateWindow", value); }
 		}
 
 		/// <summary>The transmit period, an int TransmitPeriod.MessageTransmitTimePeriod.</summary>
 		public int Period
 		{
-			get { return Get("Period", 0); }
+			get { return GetValue("Period", 0); }
 			set { SetValue("Period", value); }
 		}
 
 		/// <summary>The day of the month the logger sends on (monthly period), 1 to 28.</summary>
 		public int Day
 		{
-			get { return Get("Day", 1); }
+			get { return GetValue("Day", 1); }
 			set { SetValue("Day", value); }
 		}
 
 		/// <summary>True when the logger accepts settings by text.</summary>
 		public bool EnableSMSReceipt
 		{
-			get { return Get("EnableSMSReceipt", true); }
+			get { return GetValue("EnableSMSReceipt", true); }
 			set { SetValue("EnableSMSReceipt", value); }
 		}
 
 		/// <summary>The logger's SMS report flag.</summary>
 		public int SMSReportFlag
 		{
-			get { return Get("SMSReportFlag", 1); }
+			get { return GetValue("SMSReportFlag", 1); }
 			set { SetValue("SMSReportFlag", value); }
 		}
 
 		/// <summary>True when the logger is in commissioning mode.</summary>
 		public bool CommissioningModeOn
 		{
-			get { return Get("CommissioningModeOn", false); }
+			get { return GetValue("CommissioningModeOn", false); }
 			set { SetValue("CommissioningModeOn", value); }
 		}
 
@@ -388,45 +388,32 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>The logger's serial number.</summary>
 		public string SerialNumber
 		{
-			get { return Get("SerialNumber", ""); }
+			get { return GetValue("SerialNumber", ""); }
 			set { SetValue("SerialNumber", value); }
 		}
 
 		/// <summary>The logger's software version, e.g. "2.11".</summary>
 		public string SoftwareVersion
 		{
-			get { return Get("SoftwareVersion", ""); }
+			get { return GetValue("SoftwareVersion", ""); }
 			set { SetValue("SoftwareVersion", value); }
 		}
 
 		/// <summary>The logger's hardware version, e.g. "2.11".</summary>
 		public string HardwareVersion
 		{
-			get { return Get("HardwareVersion", ""); }
+			get { return GetValue("HardwareVersion", ""); }
 			set { SetValue("HardwareVersion", value); }
 		}
 
 		/// <summary>The logger's description of itself.</summary>
 		public string LoggerDescription
 		{
-			get { return Get("LoggerDescription", ""); }
+			get { return GetValue("LoggerDescription", ""); }
 			set { SetValue("LoggerDescription", value); }
 		}
 
 		#endregion
 
-		/// <summary>
-		/// The stored value converted to T (a value loaded from older XML may carry another type),
-		/// or the default when there is none.
-		/// </summary>
-		private T Get<T>(string a_strName, T a_objDefault)
-		{
-			object objValue = GetValue<object>(a_strName, null);
-			if (objValue == null)
-				return a_objDefault;
-			if (objValue is T)
-				return (T)objValue;
-			return (T)Convert.ChangeType(objValue, typeof(T), CultureInfo.InvariantCulture);
-		}
 	}
 }

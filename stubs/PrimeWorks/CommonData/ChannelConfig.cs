@@ -8,29 +8,20 @@ using System.Xml;
 
 namespace PrimeWorks.CommonData
 {
-	public class ChannelConfig
+	/// <summary>
+	/// Named values against an accepted baseline: the store behind LoggerConfig and ChannelConfig.
+	/// </summary>
+	public abstract class ConfigValues
 	{
 		private Dictionary<string, object> m_objValues = new Dictionary<string, object>();
 		private Dictionary<string, object> m_objBaseline = new Dictionary<string, object>();
 
-		/// <summary>
-		/// The channel's identifier, "Channel_A" for index 0, "Channel_B" for index 1.
-		/// </summary>
-		public string ID
-		{
-			get { return GetValue("ID", ""); }
-			set { SetValue("ID", value); }
-		}
-
-		public static string IndexToID(int a_intIndex)
-		{
-			return "Channel_" + (char)('A' + a_intIndex);
-		}
-
 		protected T GetValue<T>(string a_strName, T a_objDefault)
 		{
 			object objValue;
-			return m_objValues.TryGetValue(a_strName, out objValue) ? (T)objValue : a_objDefault;
+			if (!m_objValues.TryGetValue(a_strName, out objValue) || objValue == null)
+				return a_objDefault;
+			return objValue is T ? (T)objValue : (T)Convert.ChangeType(objValue, typeof(T), CultureInfo.InvariantCulture);
 		}
 
 		protected void SetValue(string a_strName, object a_objValue)
@@ -59,15 +50,35 @@ namespace PrimeWorks.CommonData
 			return ValueStore.Modified(m_objValues, m_objBaseline);
 		}
 
-		internal void WriteXml(XmlElement a_objParent)
+		internal void WriteValues(XmlElement a_objParent)
 		{
 			ValueStore.Write(a_objParent, m_objValues);
 		}
 
-		internal void ReadXml(XmlElement a_objParent)
+		/// <summary>
+		/// Replaces the values with those of the element and accepts them.
+		/// </summary>
+		internal void ReadValues(XmlElement a_objParent)
 		{
 			m_objValues = ValueStore.Read(a_objParent);
 			AcceptChanges();
+		}
+	}
+
+	public class ChannelConfig : ConfigValues
+	{
+		/// <summary>
+		/// The channel's identifier, "Channel_A" for index 0, "Channel_B" for index 1.
+		/// </summary>
+		public string ID
+		{
+			get { return GetValue("ID", ""); }
+			set { SetValue("ID", value); }
+		}
+
+		public static string IndexToID(int a_intIndex)
+		{
+			return "Channel_" + (char)('A' + a_intIndex);
 		}
 	}
 

@@ -18,10 +18,8 @@ namespace PrimeWorks.CommonData
 	{
 	}
 
-	public class LoggerConfig
+	public class LoggerConfig : ConfigValues
 	{
-		private Dictionary<string, object> m_objValues = new Dictionary<string, object>();
-		private Dictionary<string, object> m_objBaseline = new Dictionary<string, object>();
 		private ArrayList m_arChannels = new ArrayList();
 
 		public string SiteName
@@ -63,34 +61,10 @@ namespace PrimeWorks.CommonData
 			return new ConfigFile().GetBool("Database", "SaveRemote", true);
 		}
 
-		protected T GetValue<T>(string a_strName, T a_objDefault)
-		{
-			object objValue;
-			return m_objValues.TryGetValue(a_strName, out objValue) ? (T)objValue : a_objDefault;
-		}
-
-		protected void SetValue(string a_strName, object a_objValue)
-		{
-			m_objValues[a_strName] = a_objValue;
-		}
-
-		/// <summary>
-		/// The current values become the baseline. The channels keep their own baselines.
-		/// </summary>
-		public void AcceptChanges()
-		{
-			m_objBaseline = new Dictionary<string, object>(m_objValues);
-		}
-
-		public void RejectChanges()
-		{
-			m_objValues = new Dictionary<string, object>(m_objBaseline);
-		}
-
 		public ModifiedProperties GetModifiedProperties()
 		{
 			ModifiedProperties objModified = new ModifiedProperties();
-			objModified.AddRange(ValueStore.Modified(m_objValues, m_objBaseline));
+			objModified.AddRange(GetModifiedNames());
 			foreach (ChannelConfig objChannel in m_arChannels)
 			{
 				foreach (string strName in objChannel.GetModifiedNames())
@@ -117,18 +91,20 @@ namespace PrimeWorks.CommonData
 			objRoot.SetAttribute("type", GetType().FullName);
 			objDoc.AppendChild(objRoot);
 
-			Dictionary<string, object> objValues = new Dictionary<string, object>(m_objValues);
-			objValues["SiteName"] = SiteName;
-			objValues["PhoneNumber"] = PhoneNumber;
-			objValues["LoggerFamily"] = LoggerFamily;
-			ValueStore.Write(objRoot, objValues);
+			// The family, name and number are written even when they were never set.
+			Dictionary<string, object> objNamed = new Dictionary<string, object>();
+			objNamed["SiteName"] = SiteName;
+			objNamed["PhoneNumber"] = PhoneNumber;
+			objNamed["LoggerFamily"] = LoggerFamily;
+			ValueStore.Write(objRoot, objNamed);
+			WriteValues(objRoot);
 
 			XmlElement objChannels = objDoc.CreateElement("Channels");
 			objRoot.AppendChild(objChannels);
 			foreach (ChannelConfig objChannel in m_arChannels)
 			{
 				XmlElement objElement = objDoc.CreateElement("Channel");
-				objChannel.WriteXml(objElement);
+				objChannel.WriteValues(objElement);
 				objChannels.AppendChild(objElement);
 			}
 			return objDoc;
@@ -139,7 +115,7 @@ namespace PrimeWorks.CommonData
 		/// </summary>
 		public void LoadXMLData(XmlDocument a_objDoc)
 		{
-			m_objValues = ValueStore.Read(a_objDoc.DocumentElement);
+			ReadValues(a_objDoc.DocumentElement);
 			m_arChannels.Clear();
 			XmlElement objChannels = a_objDoc.DocumentElement["Channels"];
 			if (objChannels != null)
@@ -149,12 +125,11 @@ namespace PrimeWorks.CommonData
 					if (objNode is XmlElement)
 					{
 						ChannelConfig objChannel = CreateChannel();
-						objChannel.ReadXml((XmlElement)objNode);
+						objChannel.ReadValues((XmlElement)objNode);
 						m_arChannels.Add(objChannel);
 					}
 				}
 			}
-			AcceptChanges();
 		}
 	}
 }
