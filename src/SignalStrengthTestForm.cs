@@ -123,20 +123,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// <returns>True when the request went out.</returns>
 		public bool RequestSignalStrengthTestResults()
 		{
-			bool blnSent;
-			lock (m_objWmrLogger)
-			{
-				string strPhoneNumber = m_objWmrLogger.LoggerPhoneNumber;
-				m_objWmrLogger.LoggerPhoneNumber = m_strPhoneNumber;
-				try
-				{
-					blnSent = m_objWmrLogger.RequestSignalTestResults();
-				}
-				finally
-				{
-					m_objWmrLogger.LoggerPhoneNumber = strPhoneNumber;
-				}
-			}
+			bool blnSent = SendToSite(m_objWmrLogger.RequestSignalTestResults);
 			if (!blnSent)
 				MessageBox.Show(this, resourceManager.GetString("srFailedToSend"), resourceManager.GetString("srSignalStrengthTest"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			return blnSent;
@@ -188,24 +175,32 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		}
 
 		/// <summary>
-		/// Texts the site's logger to start its signal strength test.
+		/// Sends one request to the site's logger: the shared logger is pointed at the site's number
+		/// only while it sends.
 		/// </summary>
-		private void StartTestByText()
+		private bool SendToSite(Func<bool> a_objSend)
 		{
-			bool blnSent;
 			lock (m_objWmrLogger)
 			{
 				string strPhoneNumber = m_objWmrLogger.LoggerPhoneNumber;
 				m_objWmrLogger.LoggerPhoneNumber = m_strPhoneNumber;
 				try
 				{
-					blnSent = m_objWmrLogger.StartSignalTest();
+					return a_objSend();
 				}
 				finally
 				{
 					m_objWmrLogger.LoggerPhoneNumber = strPhoneNumber;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Texts the site's logger to start its signal strength test.
+		/// </summary>
+		private void StartTestByText()
+		{
+			bool blnSent = SendToSite(m_objWmrLogger.StartSignalTest);
 			if (blnSent)
 				MessageBox.Show(this, resourceManager.GetString("srSignalTestSent"), resourceManager.GetString("srSignalStrengthTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
 			else

@@ -27,7 +27,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ProgramLocalWritesTheLoggerAndSavesTheSite()
+		public void ProgramLocalWritesTheLoggerSavesTheSiteAndReadsItBack()
 		{
 			using (Workspace objWork = new Workspace())
 			{
@@ -46,6 +46,10 @@ namespace Tests
 				Assert.Equal("Reservoir", objWork.LoggerGroup(1, "BOP")[0]);
 				Assert.Equal("1200", objWork.LoggerGroup(1, "FLI0")[1]);
 				Assert.Equal("+447700900001", objWork.Config("Reservoir").PhoneNumber);
+
+				Ui.Type(frmProgram, "txtSiteA_Name", "Changed");
+				Ui.Answer(() => Ui.Click(frmProgram, "btnReadConfig"), DialogResult.OK);
+				Assert.Equal("Reservoir", Ui.Find<TextBox>(frmProgram, "txtSiteA_Name").Text);
 			}
 		}
 		[Fact]
