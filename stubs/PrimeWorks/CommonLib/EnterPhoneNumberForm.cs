@@ -73,35 +73,10 @@ namespace PrimeWorks.CommonLib
 			ClientSize = new Size(360, 280);
 			MinimizeBox = false;
 
-			m_lvwSites = new SiteListView();
-			m_lvwSites.Name = "lvwSites";
-			m_lvwSites.Location = new Point(8, 8);
-			m_lvwSites.Size = new Size(344, 228);
-			m_lvwSites.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-			m_lvwSites.DoubleClick += delegate { m_btnOK.PerformClick(); };
+			m_lvwSites = SiteListView.AddTo(this, out m_btnOK, out m_btnCancel);
 			m_lvwSites.Fill(a_arSites);
-
-			m_btnOK = new Button();
-			m_btnOK.Name = "btnOK";
-			m_btnOK.Text = "OK";
-			m_btnOK.Location = new Point(196, 246);
-			m_btnOK.Size = new Size(75, 25);
-			m_btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			m_btnOK.Click += new EventHandler(m_btnOK_Click);
-
-			m_btnCancel = new Button();
-			m_btnCancel.Name = "btnCancel";
-			m_btnCancel.Text = "Cancel";
-			m_btnCancel.Location = new Point(277, 246);
-			m_btnCancel.Size = new Size(75, 25);
-			m_btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			m_btnCancel.Click += delegate { Close(); };
-
-			Controls.Add(m_lvwSites);
-			Controls.Add(m_btnOK);
-			Controls.Add(m_btnCancel);
-			AcceptButton = m_btnOK;
-			CancelButton = m_btnCancel;
 
 			FormClosed += new FormClosedEventHandler(EnterPhoneNumberForm_FormClosed);
 		}

@@ -31,32 +31,9 @@ namespace PrimeWorks.CommonLib
 			StartPosition = FormStartPosition.CenterParent;
 			ClientSize = new Size(360, 280);
 
-			m_lvwSites = new SiteListView();
-			m_lvwSites.Name = "lvwSites";
-			m_lvwSites.Location = new Point(8, 8);
-			m_lvwSites.Size = new Size(344, 228);
-			m_lvwSites.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-			m_lvwSites.DoubleClick += delegate { m_btnOK.PerformClick(); };
-
-			m_btnOK = new Button();
-			m_btnOK.Name = "btnOK";
-			m_btnOK.Text = "OK";
-			m_btnOK.Location = new Point(196, 246);
-			m_btnOK.Size = new Size(75, 25);
+			m_lvwSites = SiteListView.AddTo(this, out m_btnOK, out m_btnCancel);
 			m_btnOK.Click += new EventHandler(m_btnOK_Click);
-
-			m_btnCancel = new Button();
-			m_btnCancel.Name = "btnCancel";
-			m_btnCancel.Text = "Cancel";
-			m_btnCancel.Location = new Point(277, 246);
-			m_btnCancel.Size = new Size(75, 25);
 			m_btnCancel.DialogResult = DialogResult.Cancel;
-
-			Controls.Add(m_lvwSites);
-			Controls.Add(m_btnOK);
-			Controls.Add(m_btnCancel);
-			AcceptButton = m_btnOK;
-			CancelButton = m_btnCancel;
 		}
 
 		/// <summary>
@@ -115,6 +92,43 @@ namespace PrimeWorks.CommonLib
 			HideSelection = false;
 			Columns.Add("Site", 180);
 			Columns.Add("Phone number", 140);
+		}
+
+		/// <summary>
+		/// Lays out a site chooser on the dialog: the list above, OK and Cancel below (OK is the
+		/// accept button and a double-click presses it, Cancel the cancel button). The caller
+		/// wires what the buttons do.
+		/// </summary>
+		public static SiteListView AddTo(Form a_frmDialog, out Button a_btnOK, out Button a_btnCancel)
+		{
+			SiteListView objList = new SiteListView();
+			objList.Name = "lvwSites";
+			objList.Location = new Point(8, 8);
+			objList.Size = new Size(344, 228);
+			objList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+
+			Button btnOK = new Button();
+			btnOK.Name = "btnOK";
+			btnOK.Text = "OK";
+			btnOK.Location = new Point(196, 246);
+			btnOK.Size = new Size(75, 25);
+			btnOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+			objList.DoubleClick += delegate { btnOK.PerformClick(); };
+
+			a_btnCancel = new Button();
+			a_btnCancel.Name = "btnCancel";
+			a_btnCancel.Text = "Cancel";
+			a_btnCancel.Location = new Point(277, 246);
+			a_btnCancel.Size = new Size(75, 25);
+			a_btnCancel.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
+
+			a_frmDialog.Controls.Add(objList);
+			a_frmDialog.Controls.Add(btnOK);
+			a_frmDialog.Controls.Add(a_btnCancel);
+			a_frmDialog.AcceptButton = btnOK;
+			a_frmDialog.CancelButton = a_btnCancel;
+			a_btnOK = btnOK;
+			return objList;
 		}
 
 		/// <summary>
