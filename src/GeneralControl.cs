@@ -561,8 +561,13 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         public bool VerifyInputControls()
         {
             bool blnRes = true;
-			// A single leading minus is allowed, and every remaining character must be a digit.
+			// A single leading minus is allowed, and at least one character must remain, every one a digit.
 			string strGMToffset = txtGMToffset.Text.StartsWith("-") ? txtGMToffset.Text.Substring(1) : txtGMToffset.Text;
+			if (strGMToffset.Length == 0)
+			{
+				m_objErrorProvider.SetError(txtGMToffset, resourceManager.GetString("srInvalidGMT"));
+				blnRes = false;
+			}
 			foreach (char c in strGMToffset.ToCharArray())
 			{ 
 				if (!char.IsDigit(c))

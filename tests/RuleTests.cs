@@ -113,6 +113,8 @@ namespace Tests
 		[InlineData("-48", PHONE, true)]
 		[InlineData("49", PHONE, false)]
 		[InlineData("x", PHONE, false)]
+		[InlineData("", PHONE, false)]
+		[InlineData("-", PHONE, false)]
 		[InlineData("0", "12345", false)]
 		public void GeneralPageChecksGmtOffsetAndPhoneNumbers(string a_strOffset, string a_strPhone, bool a_blnValid)
 		{
