@@ -820,18 +820,13 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		#region Requests by text
 
 		/// <summary>
-		/// Asks the logger by text to send today's data (channel A) now.
+		/// Asks the logger by text to send today's data now: one request per channel, A then B.
 		/// </summary>
-		/// <returns>True when the request went out.</returns>
+		/// <returns>True when both requests went out.</returns>
 		public bool ReabackWmrImmediate(WmrLogger a_objLogger)
 		{
-			if (a_objLogger == null)
-				throw new ArgumentNullException("a_objLogger");
-			LanguageFormat objLanguageFormat = new LanguageFormat();
-			lock (a_objLogger)
-			{
-				return a_objLogger.RequestImmediateTransmission("A", DateTime.Today.ToString(REQUEST_DATE_FORMAT, objLanguageFormat.DateTimeFormat));
-			}
+			bool blnSentA = ReabackWmrRemote(a_objLogger, "A", DateTime.Today, DateTime.Today);
+			return ReabackWmrRemote(a_objLogger, "B", DateTime.Today, DateTime.Today) && blnSentA;
 		}
 
 		/// <summary>

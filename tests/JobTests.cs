@@ -134,7 +134,8 @@ namespace Tests
 				Ui.Find<DateTimePicker>(frmReadback, "dtpStartDate").Value = new DateTime(2026, 12, 1);
 				Ui.Answer(() => Ui.Click(frmReadback, "m_btnReadback"), DialogResult.OK);
 
-				Assert.Equal(new[] { "+447700900001 REQ;A;" + DateTime.Today.ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture),
+				string strToday = DateTime.Today.ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
+				Assert.Equal(new[] { "+447700900001 REQ;A;" + strToday, "+447700900001 REQ;B;" + strToday,
 					"+447700900001 REQ;B;02/12/26", "+447700900001 REQ;B;03/12/26" }, objWork.Outbox);
 			}
 		}
