@@ -115,7 +115,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		private static ResourceManager resourceManager = new ResourceManager("XiLog.Wmr.UI.Languages.Language", Assembly.GetExecutingAssembly());
 
 		private IPlugBI m_objPlugIn;
-		private IHostBI m_objHost;
 		private object m_objDataBase;
 
 		#endregion
@@ -142,14 +141,13 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// A data manager for a form.
 		/// </summary>
 		/// <param name="a_objPlugIn">The WMR plug-in.</param>
-		/// <param name="a_objHost">The host.</param>
+		/// <param name="a_objHost">The host (not kept).</param>
 		/// <param name="a_objDataBase">Where logged data is stored: the host's DataBase, or the
 		/// IRemoteDatabaseServer when saving remotely (logged data then goes to the plug-in's own
 		/// database).</param>
 		public WmrDataManager(IPlugBI a_objPlugIn, IHostBI a_objHost, object a_objDataBase)
 		{
 			m_objPlugIn = a_objPlugIn;
-			m_objHost = a_objHost;
 			m_objDataBase = a_objDataBase;
 		}
 
@@ -158,36 +156,31 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		#region Configurations
 
 		/// <summary>
-		/// Makes a new config, with channels A and B, when a_objConfig is null; gives an existing
-		/// config any channel it lacks. The config and its channels are then accepted as the
-		/// baseline.
+		/// Makes a new config, with channels A and B, when a_objConfig is null.
 		/// </summary>
 		public static void CreatWMRLoggerConfig(ref XiLogWMRLoggerConfig a_objConfig)
 		{
-			CreatWMRLoggerConfig(ref a_objConfig, false);
+			CreatWMRLoggerConfig(ref a_objConfig, true);
 		}
 
 		/// <summary>
-		/// Makes a new config, with channels A and B, when a_objConfig is null. With
-		/// a_blnRebuildChannels the channel list of an existing config is replaced by new channels
-		/// A and B; otherwise only missing channels are added. The config and its channels are then
-		/// accepted as the baseline.
+		/// Makes a new config when a_objConfig is null. With a_blnRebuildChannels the channel list
+		/// is replaced by new channels A and B. The config and its channels are then accepted as
+		/// the baseline.
 		/// </summary>
 		/// <param name="a_objConfig">The config, or null for a new one.</param>
-		/// <param name="a_blnRebuildChannels">True to replace the existing channels.</param>
+		/// <param name="a_blnRebuildChannels">True to replace the channels.</param>
 		public static void CreatWMRLoggerConfig(ref XiLogWMRLoggerConfig a_objConfig, bool a_blnRebuildChannels)
 		{
 			if (a_objConfig == null)
-			{
 				a_objConfig = new XiLogWMRLoggerConfig();
-				a_blnRebuildChannels = true;
-			}
 
 			if (a_blnRebuildChannels)
+			{
 				a_objConfig.Channels.Clear();
-
-			for (int intChannel = a_objConfig.Channels.Count; intChannel < 2; intChannel++)
-				a_objConfig.Channels.Add(CreateChannel(intChannel, a_objConfig));
+				a_objConfig.Channels.Add(CreateChannel(0, a_objConfig));
+				a_objConfig.Channels.Add(CreateChannel(1, a_objConfig));
+			}
 
 			foreach (ChannelConfig objChannel in a_objConfig.Channels)
 				objChannel.AcceptChanges();
@@ -217,11 +210,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// <param name="a_objConfig">The config the channel belongs to.</param>
 		public void PopulateLoggingFunctionConfiguration(XiLogWMRLoggingFunctionConfig[] a_arrFunctions, XiLogWMRChannelConfig a_objChannel, XiLogWMRLoggerConfig a_objConfig)
 		{
-			if (a_arrFunctions == null || a_arrFunctions.Length < 3)
-				throw new ArgumentException("Three logging function slots are needed.", "a_arrFunctions");
-			if (a_objChannel == null || a_objConfig == null)
-				throw new ArgumentNullException(a_objChannel == null ? "a_objChannel" : "a_objConfig");
-
 			a_arrFunctions[0] = new XiLogWMRLoggingFunctionConfig(LoggingFunctionEnum.FlowRate, (DataUnitsEnum)a_objConfig.FlowRateUnits, a_objChannel.ID);
 			a_arrFunctions[1] = new XiLogWMRLoggingFunctionConfig(LoggingFunctionEnum.FlowTotal, (DataUnitsEnum)a_objConfig.FlowTotalUnits, a_objChannel.ID);
 			a_arrFunctions[2] = new XiLogWMRLoggingFunctionConfig(LoggingFunctionEnum.MinimumNightFlow, (DataUnitsEnum)a_objConfig.FlowRateUnits, a_objChannel.ID);
@@ -246,8 +234,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// port or a write or text failed.</returns>
 		public bool ProgramWmr(Form a_objOwner, WmrLogger a_objLogger, ref XiLogWMRLoggerConfig a_objConfig, int a_intGMTOffset)
 		{
-			if (a_objLogger == null)
-				throw new ArgumentNullException("a_objLogger");
 			if (a_objConfig == null)
 				CreatWMRLoggerConfig(ref a_objConfig);
 
@@ -416,8 +402,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// or a settings group can't be read.</exception>
 		public XiLogWMRLoggerConfig ReadWMRConfig(Form a_objOwner, WmrLogger a_objLogger, bool a_blnShowProgress)
 		{
-			if (a_objLogger == null)
-				throw new ArgumentNullException("a_objLogger");
 			if (a_objLogger.CommsType != CommsType.Serial)
 				throw new InvalidOperationException(resourceManager.GetString("srConnectionFailed"));
 
@@ -598,8 +582,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// be read or there is nothing to store.</exception>
 		public int ReadBackWMRLocal(Form a_objOwner, WmrLogger a_objLogger, bool a_blnReadAll, DateTime a_dtmStart, DateTime a_dtmEnd)
 		{
-			if (a_objLogger == null)
-				throw new ArgumentNullException("a_objLogger");
 
 			DataBase objDataBase = GetLocalDataBase(m_objPlugIn, m_objDataBase);
 			if (objDataBase == null)
@@ -840,8 +822,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// <returns>True when every request went out (false when there was none).</returns>
 		public bool ReabackWmrRemote(WmrLogger a_objLogger, string a_strChannel, DateTime a_dtmStart, DateTime a_dtmEnd)
 		{
-			if (a_objLogger == null)
-				throw new ArgumentNullException("a_objLogger");
 			LanguageFormat objLanguageFormat = new LanguageFormat();
 			bool blnAllSent = true;
 			int intSent = 0;

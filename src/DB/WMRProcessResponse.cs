@@ -5,8 +5,6 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 	/// </summary>
 	public enum WMRProcessResponse
 	{
-		/// <summary>The job was done.</summary>
-		WMR_OK,
 		/// <summary>The job failed (e.g. no logger on the port).</summary>
 		WMR_FAIL
 	}

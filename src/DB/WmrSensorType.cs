@@ -37,7 +37,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>
 		/// A list item for the given sensor type.
 		/// </summary>
-		public WmrSensorType(SensorEnum a_enSensor)
+		private WmrSensorType(SensorEnum a_enSensor)
 		{
 			m_enSensor = a_enSensor;
 		}
@@ -112,11 +112,6 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 				default:
 					return false;
 			}
-		}
-
-		public override string ToString()
-		{
-			return Description;
 		}
 	}
 }

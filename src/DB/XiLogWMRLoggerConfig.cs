@@ -77,14 +77,6 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		#region LoggerConfig overrides
 
 		/// <summary>
-		/// A WMR config belongs to the WMR logger family.
-		/// </summary>
-		protected override string DefaultLoggerFamily
-		{
-			get { return WmrDataManager.WMR_NAME; }
-		}
-
-		/// <summary>
 		/// The channels loaded from XML are WMR channels.
 		/// </summary>
 		protected override ChannelConfig CreateChannel()

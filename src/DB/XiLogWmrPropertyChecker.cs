@@ -92,7 +92,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// The settings group a property is written to, or null for a property the logger does not
 		/// hold (e.g. PhoneNumber, the logger information, a channel's ID).
 		/// </summary>
-		internal static string GetGroup(string a_strProperty)
+		private static string GetGroup(string a_strProperty)
 		{
 			string strGroup;
 			return a_strProperty != null && s_objPropertyGroups.TryGetValue(a_strProperty, out strGroup) ? strGroup : null;

@@ -22,7 +22,6 @@ namespace PrimeWorks.Host
 		private DataBase m_objDataBase;
 		private RemoteDatabaseServer m_objRemoteServer;
 		private IPlugBI m_objPlugIn;
-		private PWMenuItem[] m_arPlugInMenuItems;
 		private Dictionary<string, Form> m_objOpenForms = new Dictionary<string, Form>();
 		private List<string> m_arMessages = new List<string>();
 
@@ -110,12 +109,6 @@ namespace PrimeWorks.Host
 		/// <summary>The site database.</summary>
 		public DataBase DataBase { get { return m_objDataBase; } }
 
-		/// <summary>The remote database server (the SMS gateway: outbox file).</summary>
-		public RemoteDatabaseServer RemoteServer { get { return m_objRemoteServer; } }
-
-		/// <summary>The plug-in's menu items as read once at start (the plug-in enables and disables these).</summary>
-		public PWMenuItem[] PlugInMenuItems { get { return m_arPlugInMenuItems; } }
-
 		/// <summary>The lines of the messages pane so far, oldest first (a copy).</summary>
 		public List<string> Messages
 		{
@@ -127,9 +120,6 @@ namespace PrimeWorks.Host
 				}
 			}
 		}
-
-		/// <summary>The status bar (its first panel is the host's; then the open forms' panels).</summary>
-		public StatusBar StatusBar { get { return m_objStatusBar; } }
 
 		/// <summary>The open plug-in forms.</summary>
 		public List<Form> PlugInForms
@@ -458,18 +448,17 @@ namespace PrimeWorks.Host
 			mniFile.MenuItems.Add("Exit", delegate { Close(); });
 			MenuItem mniSites = m_mnuMain.MenuItems.Add("Sites");
 			mniSites.MenuItems.Add("Fill gaps", delegate { FillGaps(SelectedSite); });
-			mniSites.MenuItems.Add("Refresh", delegate { RefreshSites(); });
 
 			// The plug-in builds new items on every read and enables the latest, so it is read once.
-			m_arPlugInMenuItems = m_objPlugIn.MenuItems;
-			if (m_arPlugInMenuItems == null)
-				m_arPlugInMenuItems = new PWMenuItem[0];
-			foreach (PWMenuItem objItem in m_arPlugInMenuItems)
+			PWMenuItem[] arPlugInMenuItems = m_objPlugIn.MenuItems;
+			if (arPlugInMenuItems == null)
+				arPlugInMenuItems = new PWMenuItem[0];
+			foreach (PWMenuItem objItem in arPlugInMenuItems)
 			{
 				if (objItem.Parent != null)
 					continue;
 				PWMenuItem objParentItem = null;
-				foreach (PWMenuItem objOther in m_arPlugInMenuItems)
+				foreach (PWMenuItem objOther in arPlugInMenuItems)
 				{
 					if (objOther != objItem && objOther.Text == objItem.ParentText)
 						objParentItem = objOther;

@@ -45,8 +45,6 @@ namespace PrimeWorks.CommonData
 			m_dtmTime = a_dtmTime;
 		}
 
-		public DateTime Time { get { return m_dtmTime; } }
-
 		/// <summary>The event as the events file writes it after the time (comma separated).</summary>
 		public abstract string Text { get; }
 
@@ -79,10 +77,6 @@ namespace PrimeWorks.CommonData
 			m_enState = a_enState;
 			m_intValue = a_intValue;
 		}
-
-		public SystemEventState State { get { return m_enState; } }
-
-		public int Value { get { return m_intValue; } }
 
 		/// <summary>"System,&lt;state&gt;,&lt;value&gt;"</summary>
 		public override string Text
@@ -120,16 +114,6 @@ namespace PrimeWorks.CommonData
 			m_dblLimit = a_dblLimit;
 			m_blnActive = a_blnActive;
 		}
-
-		public ThresholdEventState State { get { return m_enState; } }
-
-		public string Channel { get { return m_strChannel; } }
-
-		public double Value { get { return m_dblValue; } }
-
-		public double Limit { get { return m_dblLimit; } }
-
-		public bool Active { get { return m_blnActive; } }
 
 		/// <summary>"Threshold,&lt;state&gt;,&lt;channel&gt;,&lt;value&gt;,&lt;limit&gt;,&lt;active&gt;"</summary>
 		public override string Text

@@ -36,16 +36,8 @@ namespace PrimeWorks.CommonData
 
 		public string LoggerFamily
 		{
-			get { return GetValue("LoggerFamily", DefaultLoggerFamily); }
+			get { return GetValue("LoggerFamily", ""); }
 			set { SetValue("LoggerFamily", value); }
-		}
-
-		/// <summary>
-		/// The family a new configuration of this type belongs to.
-		/// </summary>
-		protected virtual string DefaultLoggerFamily
-		{
-			get { return ""; }
 		}
 
 		public ArrayList Channels

@@ -44,8 +44,6 @@ namespace PrimeWorks.CommonData
 
 		public ObjectType Type { get { return m_enType; } }
 
-		public PWObject Parent { get { return m_objParent; } }
-
 		/// <summary>The objects under this one (the sites, for the root).</summary>
 		public List<PWObject> Children { get { return m_arChildren; } }
 

@@ -375,7 +375,6 @@ namespace PrimeWorks.DataBaseLibrary
 		#region Helpers
 		private void Load()
 		{
-			List<PWObject> arSites = new List<PWObject>();
 			string[] arFolders = Directory.GetDirectories(m_strFolder);
 			Array.Sort(arFolders, StringComparer.OrdinalIgnoreCase);
 			foreach (string strFolder in arFolders)

@@ -4,7 +4,6 @@
 // ([Database] RemoteFolder) as <site name>.setup.xml; texts are appended to the outbox file
 // ([SMS] Outbox) as "yyyy-MM-dd HH:mm:ss<TAB>number<TAB>text" and announced by MessageSent.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -18,7 +17,6 @@ namespace PrimeWorks.DataBaseLibrary
 	{
 		private string m_strFolder;
 		private string m_strOutboxFile;
-		private List<IRemoteDatabaseClient> m_arClients = new List<IRemoteDatabaseClient>();
 		private readonly object m_objLock = new object();
 
 		/// <summary>
@@ -36,21 +34,6 @@ namespace PrimeWorks.DataBaseLibrary
 			m_strFolder = ConfigFile.ResolvePath(objConfig.GetString("Database", "RemoteFolder", "RemoteDatabase"));
 			m_strOutboxFile = ConfigFile.ResolvePath(objConfig.GetString("SMS", "Outbox", "Outbox.txt"));
 		}
-
-		public RemoteDatabaseServer(string a_strFolder, string a_strOutboxFile)
-		{
-			m_strFolder = a_strFolder;
-			m_strOutboxFile = a_strOutboxFile;
-		}
-
-		/// <summary>The folder the site configurations are filed in.</summary>
-		public string Folder { get { return m_strFolder; } }
-
-		/// <summary>The file the texts are appended to.</summary>
-		public string OutboxFile { get { return m_strOutboxFile; } }
-
-		/// <summary>The registered clients.</summary>
-		public List<IRemoteDatabaseClient> Clients { get { return m_arClients; } }
 
 		/// <summary>
 		/// Files the configuration as &lt;SiteName&gt;.setup.xml; false when it names no site.
@@ -90,15 +73,10 @@ namespace PrimeWorks.DataBaseLibrary
 		}
 
 		/// <summary>
-		/// Keeps the client (once).
+		/// Takes the client; this stand-in calls no client back, so it keeps none.
 		/// </summary>
 		public void Register(IRemoteDatabaseClient a_objClient)
 		{
-			lock (m_objLock)
-			{
-				if (a_objClient != null && !m_arClients.Contains(a_objClient))
-					m_arClients.Add(a_objClient);
-			}
 		}
 	}
 }

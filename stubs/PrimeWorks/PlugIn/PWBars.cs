@@ -12,20 +12,16 @@ namespace PrimeWorks.PlugIn
 	public class PWTabPage
 	{
 		private string m_strText;
-		private IPlugBI m_objPlugIn;
 		private Control m_objControl;
 
 		public PWTabPage(string a_strText, IPlugBI a_objPlugIn, Control a_objControl)
 		{
 			m_strText = a_strText;
-			m_objPlugIn = a_objPlugIn;
 			m_objControl = a_objControl;
 		}
 
 		/// <summary>The page's title.</summary>
 		public string Text { get { return m_strText; } }
-
-		public IPlugBI PlugIn { get { return m_objPlugIn; } }
 
 		/// <summary>The control shown on the page.</summary>
 		public Control Control { get { return m_objControl; } }

@@ -13,18 +13,14 @@ namespace PrimeWorks.PlugIn
 	public class PWMenuItem : MenuItem
 	{
 		private string m_strParentText;
-		private IPlugBI m_objPlugIn;
 
 		public PWMenuItem(string a_strText, string a_strParentText, IPlugBI a_objPlugIn) : base(a_strText)
 		{
 			m_strParentText = a_strParentText;
-			m_objPlugIn = a_objPlugIn;
 		}
 
 		/// <summary>The text of the menu this item goes under.</summary>
 		public string ParentText { get { return m_strParentText; } }
-
-		public IPlugBI PlugIn { get { return m_objPlugIn; } }
 	}
 
 	public delegate void PWContextMenuClickedEventHandler(object sender, PWContextMenuClickedEventArgs e);
@@ -48,8 +44,6 @@ namespace PrimeWorks.PlugIn
 	/// </summary>
 	public class PWContextMenuItem : MenuItem
 	{
-		private ObjectType m_enObjectType;
-		private IPlugBI m_objPlugIn;
 		private PWContextMenuClickedEventHandler m_objHandler;
 		private PWObject m_objSite;
 
@@ -61,15 +55,8 @@ namespace PrimeWorks.PlugIn
 		public PWContextMenuItem(string a_strText, ObjectType a_enObjectType, IPlugBI a_objPlugIn, PWContextMenuClickedEventHandler a_objHandler)
 			: base(a_strText)
 		{
-			m_enObjectType = a_enObjectType;
-			m_objPlugIn = a_objPlugIn;
 			m_objHandler = a_objHandler;
 		}
-
-		/// <summary>The kind of object the item is offered for.</summary>
-		public ObjectType ObjectType { get { return m_enObjectType; } }
-
-		public IPlugBI PlugIn { get { return m_objPlugIn; } }
 
 		/// <summary>
 		/// The site the menu is shown for. Setting it sets it on the sub-items too. (It hides

@@ -94,8 +94,6 @@ namespace PrimeWorks.PlugIn
 	/// </summary>
 	public class PlugCmd
 	{
-		private IPlugBI m_objPlugIn;
-		private string m_strTarget;
 		private string m_strCmd;
 		private object m_objArgIn;
 		private object m_objArgOut;
@@ -106,15 +104,9 @@ namespace PrimeWorks.PlugIn
 		/// <param name="a_objArgIn">The command's argument.</param>
 		public PlugCmd(IPlugBI a_objPlugIn, string a_strTarget, string a_strCmd, object a_objArgIn)
 		{
-			m_objPlugIn = a_objPlugIn;
-			m_strTarget = a_strTarget;
 			m_strCmd = a_strCmd;
 			m_objArgIn = a_objArgIn;
 		}
-
-		public IPlugBI PlugIn { get { return m_objPlugIn; } }
-
-		public string Target { get { return m_strTarget; } }
 
 		public string Cmd { get { return m_strCmd; } }
 

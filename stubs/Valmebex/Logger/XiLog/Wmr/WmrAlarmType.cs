@@ -13,16 +13,11 @@ namespace Valmebex.Logger.XiLog.Wmr
 		/// </summary>
 		public enum WmrAlarmEnum
 		{
-			BatteryLow,
 			BatteryLowClear,
-			TimeClockLoss,
 			TimeClockLossClear,
-			SensorLoss,
 			SensorLossClear,
 			SensorPluggedIn,
-			Tamper1,
 			Tamper1Clear,
-			Tamper2,
 			Tamper2Clear,
 			FlowRateChannel1,
 			FlowRateChannel2,
@@ -36,22 +31,17 @@ namespace Valmebex.Logger.XiLog.Wmr
 		}
 
 		/// <summary>
-		/// A readable description of the alarm, e.g. "Battery low".
+		/// A readable description of the alarm, e.g. "Battery OK again".
 		/// </summary>
 		public static string GetDescription(WmrAlarmEnum a_enAlarm)
 		{
 			switch (a_enAlarm)
 			{
-				case WmrAlarmEnum.BatteryLow: return "Battery low";
 				case WmrAlarmEnum.BatteryLowClear: return "Battery OK again";
-				case WmrAlarmEnum.TimeClockLoss: return "Clock lost its time";
 				case WmrAlarmEnum.TimeClockLossClear: return "Clock time restored";
-				case WmrAlarmEnum.SensorLoss: return "Sensor lost";
 				case WmrAlarmEnum.SensorLossClear: return "Sensor found again";
 				case WmrAlarmEnum.SensorPluggedIn: return "Sensor plugged in";
-				case WmrAlarmEnum.Tamper1: return "Tamper 1: door opened";
 				case WmrAlarmEnum.Tamper1Clear: return "Tamper 1 cleared: door closed";
-				case WmrAlarmEnum.Tamper2: return "Tamper 2: sensor cable cut";
 				case WmrAlarmEnum.Tamper2Clear: return "Tamper 2 cleared: sensor cable restored";
 				case WmrAlarmEnum.FlowRateChannel1: return "High flow rate on channel A";
 				case WmrAlarmEnum.FlowRateChannel2: return "High flow rate on channel B";

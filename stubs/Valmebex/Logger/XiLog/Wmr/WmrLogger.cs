@@ -37,10 +37,9 @@
 //   SGT                                                             (signal test done)
 //   SGR;RegisteredAverage(0-100, a '%' may follow)                  e.g. SGR;75
 //   ALM;AlarmType;yyyy-MM-dd HH:mm[:ss];Value;Limit[;Description]   e.g. ALM;FlowRateChannel1;2026-12-01 03:00;12.5;10;Ch A high flow
-//         AlarmType is a WmrAlarmType.WmrAlarmEnum name, e.g. BatteryLow, BatteryLowClear,
-//         TimeClockLossClear, SensorLossClear, SensorPluggedIn, Tamper1Clear, Tamper2Clear,
-//         FlowRateChannel1, FlowRateChannel2, MinimunFlowRateChannel1, MinimumFlowRateChannel2,
-//         ZeroFlowAlarm.
+//         AlarmType is a WmrAlarmType.WmrAlarmEnum name: BatteryLowClear, TimeClockLossClear,
+//         SensorLossClear, SensorPluggedIn, Tamper1Clear, Tamper2Clear, FlowRateChannel1,
+//         FlowRateChannel2, MinimunFlowRateChannel1, MinimumFlowRateChannel2, ZeroFlowAlarm.
 //   RPT;Channel(0/1);MessageFormat(1-4);Start(yyyy-MM-dd HH:mm);End(yyyy-MM-dd HH:mm);Units;FlowTotalUnits;MeterNumber;v1;v2;...
 //         e.g. RPT;0;3;2026-12-01 00:00;2026-12-01 23:00;10;21;M-1;1.5;1.25;0.75
 //         (Units/FlowTotalUnits are int DataUnitsEnum values, e.g. 10 = l/s, 21 = m3; at least one
@@ -115,7 +114,6 @@ namespace Valmebex.Logger.XiLog.Wmr
 		private static readonly string[] TIME_OF_DAY_FORMATS = { "HH:mm", "H:mm" };
 
 		private CommsType m_enCommsType;
-		private bool m_blnEnableComnet;
 		private string m_strLoggerPhoneNumber = "";
 		private WmrSerialPort m_objSerialPort = new WmrSerialPort();
 
@@ -133,13 +131,12 @@ namespace Valmebex.Logger.XiLog.Wmr
 		}
 
 		/// <summary>
-		/// A logger reached as a_enCommsType says; a_blnEnableComnet records whether the SMS
-		/// service was enabled when it was built (kept in EnableComnet; sending does not depend on it).
+		/// A logger reached as a_enCommsType says; a_blnEnableComnet, whether the SMS service was
+		/// enabled when it was built, is not kept (sending does not depend on it).
 		/// </summary>
 		public WmrLogger(CommsType a_enCommsType, bool a_blnEnableComnet)
 		{
 			m_enCommsType = a_enCommsType;
-			m_blnEnableComnet = a_blnEnableComnet;
 		}
 
 		#region Properties
@@ -150,14 +147,6 @@ namespace Valmebex.Logger.XiLog.Wmr
 		public CommsType CommsType
 		{
 			get { return m_enCommsType; }
-		}
-
-		/// <summary>
-		/// Whether the SMS service was enabled when this logger was built.
-		/// </summary>
-		public bool EnableComnet
-		{
-			get { return m_blnEnableComnet; }
 		}
 
 		/// <summary>
@@ -175,20 +164,6 @@ namespace Valmebex.Logger.XiLog.Wmr
 		public WmrSerialPort SerialPort
 		{
 			get { return m_objSerialPort; }
-		}
-
-		/// <summary>
-		/// True while a simulated logger is open (Serial).
-		/// </summary>
-		public bool IsConnected
-		{
-			get
-			{
-				lock (m_objDeviceLock)
-				{
-					return m_objLoggerDoc != null;
-				}
-			}
 		}
 
 		#endregion
