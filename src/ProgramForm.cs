@@ -362,6 +362,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 					Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(ProgramForm.DEFAULT_CULTURE);
 
 					bool bRetValue = m_objWmrDataManager.ProgramWmr(this, this.m_objWmrLogger, ref m_objWmrLoggerConfig, this.m_objGeneralControl.GMToffset) ;
+					if (bRetValue == false)
+						this.Invoke(new OnProgramResultDelegate(OnProgramResult), WMRProcessResponse.WMR_FAIL);
 					// The config is saved locally only after programming over serial succeeds.
 					// Programming by text message does not save here.
 					if (bRetValue == true && m_objWmrLogger.CommsType == CommsType.Serial)

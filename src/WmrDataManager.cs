@@ -217,6 +217,18 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 		#endregion
 
+		/// <summary>
+		/// Called from a worker thread, waits until the owner's thread takes messages again, i.e.
+		/// until the progress dialog the owner shows after starting the worker is up. Mono's
+		/// ShowDialog disables the open forms of every thread, so a message box the worker showed
+		/// before the dialog came up would stay disabled beneath it.
+		/// </summary>
+		private static void WaitForOwner(Form a_objOwner)
+		{
+			if (a_objOwner.InvokeRequired)
+				a_objOwner.Invoke(new MethodInvoker(delegate { }));
+		}
+
 		#region Programming
 
 		/// <summary>
@@ -234,6 +246,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// port or a write or text failed.</returns>
 		public bool ProgramWmr(Form a_objOwner, WmrLogger a_objLogger, ref XiLogWMRLoggerConfig a_objConfig, int a_intGMTOffset)
 		{
+			WaitForOwner(a_objOwner);
 			if (a_objConfig == null)
 				CreatWMRLoggerConfig(ref a_objConfig);
 
@@ -402,6 +415,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// or a settings group can't be read.</exception>
 		public XiLogWMRLoggerConfig ReadWMRConfig(Form a_objOwner, WmrLogger a_objLogger, bool a_blnShowProgress)
 		{
+			WaitForOwner(a_objOwner);
 			if (a_objLogger.CommsType != CommsType.Serial)
 				throw new InvalidOperationException(resourceManager.GetString("srConnectionFailed"));
 
@@ -582,6 +596,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// be read or there is nothing to store.</exception>
 		public int ReadBackWMRLocal(Form a_objOwner, WmrLogger a_objLogger, bool a_blnReadAll, DateTime a_dtmStart, DateTime a_dtmEnd)
 		{
+			WaitForOwner(a_objOwner);
 
 			DataBase objDataBase = GetLocalDataBase(m_objPlugIn, m_objDataBase);
 			if (objDataBase == null)

@@ -53,6 +53,23 @@ namespace Tests
 			}
 		}
 		[Fact]
+		public void ProgramLocalWithNoLoggerSaysConnectionFailedAndSavesNothing()
+		{
+			using (Workspace objWork = new Workspace())
+			{
+				objWork.Start();
+				objWork.Host.ClickMenu("WMR", "Program", "Program Local...");
+				ProgramForm frmProgram = objWork.Form<ProgramForm>();
+				Ui.Type(frmProgram, "txtSiteA_Name", "Reservoir");
+				Ui.Type(frmProgram, "txtPhoneNumber", "+447700900001");
+				Ui.Type(frmProgram, "txtHostNumber", "+447700900002");
+
+				Assert.Equal("Connection failed.", Ui.Answer(() => Ui.Click(frmProgram, "m_btnProgram"), DialogResult.OK).Last());
+				Assert.Null(objWork.Config("Reservoir"));
+			}
+		}
+
+		[Fact]
 		public void ProgramRemoteSendsOneTextPerChangedGroup()
 		{
 			using (Workspace objWork = new Workspace())
