@@ -585,6 +585,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 					m_objErrorProvider.SetError(txtGMToffset, resourceManager.GetString("srInvalidGMT"));
 					blnRes = false;
 				}
+				else
+				{
+					m_objErrorProvider.SetError(txtGMToffset, "");
+				}
 			}
 
             if (!PhoneNumber.VerifyMobileNumber(txtPhoneNumber.Text))
@@ -630,8 +634,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
                 txtPhoneNumber.Text = ((PrimeWorks.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber;
                 txtAlarmNumber.Text = a_objWmrLoggerConfig.AlarmNumber;
                 // The host number is written before the network and XMS state. Their change
-                // handlers can then replace it with the selected network's number.
+                // handlers can then replace it with the selected network's number, and turning XMS
+                // off puts back this number, not one typed before the load.
                 txtHostNumber.Text = a_objWmrLoggerConfig.HostNumber;
+                m_strTempPhoneNumber = a_objWmrLoggerConfig.HostNumber;
                 PrimeWorks.CommonData.NetworkConfig.Network edtNtw = m_objNetworkConfig.FindByName(a_objWmrLoggerConfig.Network);
                 // An unknown network name falls back to the first network in the list.
                 if (edtNtw != null)

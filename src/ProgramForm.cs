@@ -67,6 +67,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 		//
 		private ProgressForm m_frmProgress = null;
+		// Set by Cancel on the progress form, so a read that ends after it leaves the form's config.
+		private bool m_blnCancelled = false;
 		private IPlugBI m_objSourcePlugIn = null;
 
 		private delegate void OnProgramResultDelegate(WMRProcessResponse a_ProcessResponse);
@@ -110,7 +112,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 
 				//this script is used to size the width of the status bar panel to the string within
-				this.m_objProgressStatusBarPanel.Width = (int)(statusBar1.CreateGraphics().MeasureString("Programming Logging Function", statusBar1.Font).Width ) + 2 + 2;
+				System.Drawing.Graphics objGraphics = statusBar1.CreateGraphics();
+				this.m_objProgressStatusBarPanel.Width = (int)(objGraphics.MeasureString("Programming Logging Function", statusBar1.Font).Width ) + 2 + 2;
+				objGraphics.Dispose();
+				statusBar1.Dispose();
 
 				this.m_objStatusBarProgressBar	= new PWStatusBarProgressBar(this.m_objProgressStatusBarPanel, out this.m_objPWStatusBarProgressBarProperties);
 				
@@ -315,6 +320,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			m_frmProgress.AllowCancel = true;
 			m_frmProgress.evtCancel += new ProgressForm.Cancel(m_frmProgress_evtCancel);
 			m_frmProgress.Title = a_strTitle;
+			m_blnCancelled = false;
 		}
 
 		private void ProgramLogger(bool bUseSeparateThread)
@@ -350,7 +356,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			configSaved					= resourceManager.GetString("srConfigSaved");
 			configNotSaved				= resourceManager.GetString("srConfigNotSaved");
 
-			CultureInfo objCulture = Thread.CurrentThread.CurrentCulture;
+			CultureInfo objCulture = Thread.CurrentThread.CurrentUICulture;
 			#endregion
 
 			try
@@ -433,7 +439,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(ProgramForm.DEFAULT_CULTURE);
 
 				XiLogWMRLoggerConfig objWMRLoggerConfig = m_objWmrDataManager.ReadWMRConfig(this, this.m_objWmrLogger, true);
-				if (objWMRLoggerConfig != null)
+				if (objWMRLoggerConfig != null && !m_blnCancelled)
 				{
 					// The phone number is not read from the device. It is copied from the stored
 					// config of the site with the same name, when one exists.
@@ -526,7 +532,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 			m_objGeneralControl.PopulateLoggerConfig(ref objWMRLoggerConfig);
 			m_objSiteDetailsControl.PopulateLoggerConfig(ref objWMRLoggerConfig);
-			if (m_objAlarmDetailsControl != null)
+			if (m_objPropertiesControl.GetPageNode(m_objAlarmDetailsControl.Text) != null)
 				m_objAlarmDetailsControl.PopulateLoggerConfig(ref objWMRLoggerConfig);
 			else
 				objWMRLoggerConfig.ChangeAlarmValue = false;
@@ -690,7 +696,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
 				m_objSiteDetailsControl.PopulateLoggerConfig( ref m_objWmrLoggerConfig);
 				m_objGeneralControl.PopulateLoggerConfig(ref m_objWmrLoggerConfig);
-				if (m_objAlarmDetailsControl != null)
+				if (m_objPropertiesControl.GetPageNode(m_objAlarmDetailsControl.Text) != null)
 					m_objAlarmDetailsControl.PopulateLoggerConfig(ref m_objWmrLoggerConfig);
 				else 
 					m_objWmrLoggerConfig.ChangeAlarmValue = false;
@@ -934,6 +940,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				// Unsubscribing first means a second cancel on the same progress form does
 				// nothing.
 				m_frmProgress.evtCancel -= new ProgressForm.Cancel(m_frmProgress_evtCancel);
+				m_blnCancelled = true;
 				m_frmProgress.CloseEx();
 			}
 		}

@@ -207,12 +207,18 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(DEFAULT_CULTURE);
 				DateTime dtStartDate = System.DateTime.Now;
 				DateTime dtEndDate = System.DateTime.Now;
-				m_btnReadback.Enabled = false;
+				bool bReadAll = true;
+				// The controls belong to the form's thread, so they are read there.
+				this.Invoke(new MethodInvoker(delegate
+				{
+					m_btnReadback.Enabled = false;
 
-				// The return value is not checked. When the picked start is after the end, both
-				// dates stay at the current time.
-				m_objReadbackLocalControl.GetStartEndDate(ref dtStartDate, ref dtEndDate);
-				m_objWmrDataManger.ReadBackWMRLocal(this, m_objWmrLogger, m_objReadbackLocalControl.ReadAll, dtStartDate, dtEndDate);
+					// The return value is not checked. When the picked start is after the end, both
+					// dates stay at the current time.
+					m_objReadbackLocalControl.GetStartEndDate(ref dtStartDate, ref dtEndDate);
+					bReadAll = m_objReadbackLocalControl.ReadAll;
+				}));
+				m_objWmrDataManger.ReadBackWMRLocal(this, m_objWmrLogger, bReadAll, dtStartDate, dtEndDate);
 			
 			}
 			catch(Exception)
@@ -222,7 +228,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			finally
 			{
 				System.Threading.Thread.CurrentThread.CurrentCulture = customCulture;
-				if (m_frmProgress != null)
+				// A form closed while the read ran can no longer be invoked.
+				if (m_frmProgress != null && !this.IsDisposed)
 				{
 					// Invoke is synchronous, so the worker waits here until the UI thread has
 					// closed the progress form and re-enabled the button.
@@ -413,12 +420,16 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				
 				
 
-				// The cursor and the button are restored only when no exception is thrown above.
+				// A local read's button is re-enabled when its worker ends (ProgressCloseDelegate),
+				// which after a cancel is later than this.
 				System.Windows.Forms.Cursor.Current = cur;
-				m_btnReadback.Enabled = true;
+				if (m_objWmrLogger.CommsType != Valmebex.Logger.CommsType.Serial)
+					m_btnReadback.Enabled = true;
 			}
 			catch(Exception exc)
 			{
+				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
+				m_btnReadback.Enabled = true;
 				System.Windows.Forms.MessageBox.Show(exc.Message.ToString(), resourceManager.GetString("srReadback"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 		}
@@ -476,11 +487,12 @@ PWTabPage[] IPlugInForm.PropertyPages
 
 /// <summary>
 /// This may be raised from the read thread. BeginInvoke posts each update without making the reader
-/// wait. Updates are ignored when no progress form exists, and unlisted progress types do nothing.
+/// wait. Updates are ignored when no progress form exists or this form is closed, and unlisted
+/// progress types do nothing.
 /// </summary>
 private void objWmrProcess_ProgressBarUpdate(object sender, ProgressBarUpdateEventArgs e)
 {
-    if (m_frmProgress == null)
+    if (m_frmProgress == null || this.IsDisposed)
         return;
 
     switch (e.ProgressType)
@@ -516,7 +528,8 @@ private void objWmrProcess_ProgressBarUpdate(object sender, ProgressBarUpdateEve
 
 /// <summary>
 /// The handler unsubscribes first, so a repeated cancel does nothing more. Only the dialog is
-/// closed; the read thread keeps running until ReadBackWMRLocal returns.
+/// closed; the read thread keeps running until ReadBackWMRLocal returns, and the Readback button
+/// stays disabled until then.
 /// </summary>
 private void m_frmProgress_evtCancel()
                  {

@@ -732,11 +732,11 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
 
                     // With no PWObject for this number, or after a rename, the site is found by
                     // name through FindObject with its last argument true. It then gets a
-                    // "MainSite" custom value. Add is used here, not the indexer used in the else
-                    // branch.
+                    // "MainSite" custom value, through the indexer because a site found by name
+                    // may already have one.
                     if (objPW == null || blnResentNames) {
                         PWObject pwobjBaseObject = m_objDataBase.FindObject(objWmrConfig.SiteName, ObjectType.Site, m_objDataBase.RootPWObject, true);
-                        pwobjBaseObject.CustomValues.Add("MainSite", objWmrConfig.SiteName);
+                        pwobjBaseObject.CustomValues["MainSite"] = objWmrConfig.SiteName;
                     }
                     else {
                         // The indexer overwrites an existing key, while Add on a key that is
@@ -837,8 +837,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
 
         /// <summary>
         /// Saves through the remote database as an XML document when this is a client with one
-        /// registered. Otherwise it saves to the local database. Any exception returns false and is
-        /// not reported here.
+        /// registered. Otherwise it saves to the local database. Any exception is reported through
+        /// the host and returns false.
         /// </summary>
         bool SaveConfig(XiLogWMRLoggerConfig objWmrConfig) {
             try {
@@ -852,7 +852,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     return m_objDataBase.SetConfigData(objWmrConfig, true);
                 }
             }
-            catch {
+            catch (Exception objEx) {
+                m_objHost.ErrorMessage(true, string.Format("{0} : {1} {2}", objWmrConfig.SiteName,
+                                                                            m_objLanguageManager.GetString("srSaveFailed"),
+                                                                            objEx.Message));
                 return false;
             } finally {
                 // Runs a full collection after every save, whether it succeeded or not.

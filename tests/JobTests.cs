@@ -46,10 +46,14 @@ namespace Tests
 				Assert.Equal("Reservoir", objWork.LoggerGroup(1, "BOP")[0]);
 				Assert.Equal("1200", objWork.LoggerGroup(1, "FLI0")[1]);
 				Assert.Equal("+447700900001", objWork.Config("Reservoir").PhoneNumber);
+				Assert.Equal(0, objWork.Config("Reservoir").CableCutAlarmTrigger);
 
 				Ui.Type(frmProgram, "txtSiteA_Name", "Changed");
+				Ui.Type(frmProgram, "txtHostNumber", "+447700900009");
+				Ui.Find<CheckBox>(frmProgram, "chkXMS").Checked = true;
 				Ui.Answer(() => Ui.Click(frmProgram, "btnReadConfig"), DialogResult.OK);
 				Assert.Equal("Reservoir", Ui.Find<TextBox>(frmProgram, "txtSiteA_Name").Text);
+				Assert.Equal("+447700900002", Ui.Find<TextBox>(frmProgram, "txtHostNumber").Text);
 			}
 		}
 		[Fact]
@@ -241,6 +245,10 @@ namespace Tests
 				Assert.Equal("+447700900002", objWork.Config("Reservoir").HostNumber);
 				Assert.Equal(new[] { 1.5, 1.25 }, objWork.Host.DataBase.GetLoggedData(objWork.FindSite("Reservoir"), "Channel_A").Values);
 				Assert.Contains("Info: Reservoir logger setup saved", objWork.Host.Messages);
+
+				objWork.Host.ReceiveText("+447700900001", "BOP;Tank;;+447700900002;M-1;;+447700900003");
+				objWork.Host.ReceiveText("+447700900001", "BOP;Reservoir;;+447700900002;M-1;;+447700900003");
+				Assert.Equal("+447700900001", objWork.Config("Reservoir").PhoneNumber);
 			}
 		}
 
