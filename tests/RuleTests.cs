@@ -15,7 +15,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// The rules the jobs rest on (GAPS section 8) and the slips of GAPS section 3, one test a rule.
+	/// The rules the jobs rest on, and faults once seen in them, one test a rule.
 	/// </summary>
 	public class RuleTests
 	{
@@ -241,7 +241,7 @@ namespace Tests
 			}
 		}
 
-		#region The slips of GAPS section 3
+		#region Faults once seen in the jobs
 
 		[Fact]
 		public void SiteDetailsKeepsChannelBFlashFireOfASiteBConfig()
