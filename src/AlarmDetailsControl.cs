@@ -76,15 +76,15 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         /// <summary>
         /// Gets the values from the logger config object to populate the UI
         /// </summary>
-        /// <param name="m_objWmrLoggerConfig"></param>
-        internal void PopulateVisual(XiLogWMRLoggerConfig m_objWmrLoggerConfig)
+        /// <param name="a_objWmrLoggerConfig"></param>
+        internal void PopulateVisual(XiLogWMRLoggerConfig a_objWmrLoggerConfig)
         {
             // A null config leaves the UI as it is. ckbChangeValue is never loaded from the
             // config.
-            if (m_objWmrLoggerConfig != null)
+            if (a_objWmrLoggerConfig != null)
             {
                 // Any nonzero byte counts as high, so 2 shows as high and is written back as 1.
-                if (Convert.ToBoolean(m_objWmrLoggerConfig.CableCutAlarmTrigger))
+                if (Convert.ToBoolean(a_objWmrLoggerConfig.CableCutAlarmTrigger))
                 {
                     rbuttonHigh.Checked = true;
                 }
@@ -92,9 +92,9 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
                 {
                     rButtonLow.Checked = true;
                 }
-                alarmTextControl1.CableCutAlarmText    = m_objWmrLoggerConfig.CableCutAlarmText;
-                alarmTextControl1.DoorAlarmText        = m_objWmrLoggerConfig.DoorAlarmText;
-                alarmTextControl1.CommisionModeAlarmText = m_objWmrLoggerConfig.CommisionModeAlarmText;
+                alarmTextControl1.CableCutAlarmText    = a_objWmrLoggerConfig.CableCutAlarmText;
+                alarmTextControl1.DoorAlarmText        = a_objWmrLoggerConfig.DoorAlarmText;
+                alarmTextControl1.CommisionModeAlarmText = a_objWmrLoggerConfig.CommisionModeAlarmText;
             }
         }
     }

@@ -609,10 +609,10 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			{
 				m_objErrorProvider.SetError(txtHostNumber, "");
 			}
-            DateTime edt_DateTime = new DateTime(2000,1,1,3,0,0);            
+            DateTime dtmLatestStartWindow = new DateTime(2000,1,1,3,0,0);            
             // Only the time of day is compared, so the start of the night-flow window must be
             // 03:00 or earlier; 03:00 itself passes.
-            if (dtpStartWindow.Value.TimeOfDay > edt_DateTime.TimeOfDay)
+            if (dtpStartWindow.Value.TimeOfDay > dtmLatestStartWindow.TimeOfDay)
             {
                 m_objErrorProvider.SetError(dtpStartWindow, resourceManager.GetString("srInvalidTime"));
                 blnRes = false;
@@ -631,18 +631,18 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
             {
                 rdbtnGSMSync.Checked = a_objWmrLoggerConfig.SyncGSM;
 				txtGMToffset.Text = a_objWmrLoggerConfig.GMTOffset.ToString();
-                txtPhoneNumber.Text = ((PrimeWorks.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber;
+                txtPhoneNumber.Text = a_objWmrLoggerConfig.PhoneNumber;
                 txtAlarmNumber.Text = a_objWmrLoggerConfig.AlarmNumber;
                 // The host number is written before the network and XMS state. Their change
                 // handlers can then replace it with the selected network's number, and turning XMS
                 // off puts back this number, not one typed before the load.
                 txtHostNumber.Text = a_objWmrLoggerConfig.HostNumber;
                 m_strTempPhoneNumber = a_objWmrLoggerConfig.HostNumber;
-                PrimeWorks.CommonData.NetworkConfig.Network edtNtw = m_objNetworkConfig.FindByName(a_objWmrLoggerConfig.Network);
+                PrimeWorks.CommonData.NetworkConfig.Network objNetwork = m_objNetworkConfig.FindByName(a_objWmrLoggerConfig.Network);
                 // An unknown network name falls back to the first network in the list.
-                if (edtNtw != null)
+                if (objNetwork != null)
                 {
-                    cmbNetwork.SelectedItem = edtNtw;
+                    cmbNetwork.SelectedItem = objNetwork;
                 }
                 else
                 {
@@ -671,7 +671,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         {
             a_objWmrLoggerConfig.SyncGSM = rdbtnGSMSync.Checked;
 			a_objWmrLoggerConfig.GMTOffset = Convert.ToInt32(txtGMToffset.Text);
-            ((PrimeWorks.CommonData.LoggerConfig)a_objWmrLoggerConfig).PhoneNumber = txtPhoneNumber.Text;
+            a_objWmrLoggerConfig.PhoneNumber = txtPhoneNumber.Text;
             a_objWmrLoggerConfig.AlarmNumber = txtAlarmNumber.Text;
             a_objWmrLoggerConfig.HostNumber = txtHostNumber.Text;
             a_objWmrLoggerConfig.Network = ((PrimeWorks.CommonData.NetworkConfig.Network)cmbNetwork.SelectedItem).Name;
@@ -697,8 +697,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         {
             this.Text = resourceManager.GetString("srLoggerDetails");
 
-            PrimeWorks.CommonData.NetworkConfig.Network[] edtNetwork = m_objNetworkConfig.GetNetworks();
-            cmbNetwork.DataSource = edtNetwork;
+            cmbNetwork.DataSource = m_objNetworkConfig.GetNetworks();
             cmbNetwork.DisplayMember = "Name";
             cmbNetwork.ValueMember = "PhoneNumber";
             cmbNetwork.SelectedIndex = 0;
@@ -868,8 +867,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
         {
             // Only a leading '+' survives, and every other non-digit is dropped. "+44 (0)20-123"
             // becomes "+44020123", but " +1 23" becomes "123" because of the leading space.
-            string result = ((phoneNumber.StartsWith("+")) ? "+" : "") + Regex.Replace(phoneNumber, @"[^0-9]", "");
-            return result;
+            return ((phoneNumber.StartsWith("+")) ? "+" : "") + Regex.Replace(phoneNumber, @"[^0-9]", "");
         }
 
         private void txtAlarmNumber_Leave(object sender, System.EventArgs e)

@@ -985,7 +985,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
                     case WmrSensorType.SensorEnum.sensSiteB:
                     case WmrSensorType.SensorEnum.sensDualsite:
                     case WmrSensorType.SensorEnum.sensDualsiteOr:
-                        cmbsensorType.SelectedValue = (WmrSensorType.SensorEnum)a_objWMRLoggerConfig.SensorType;
+                        cmbsensorType.SelectedValue = enSensor;
                         break;
                     default:
                         cmbsensorType.SelectedValue = WmrSensorType.SensorEnum.sensNoSensor;
@@ -1100,7 +1100,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
             {
                 ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[1]).FCAL = Convert.ToSingle(txtSiteA_FCal.Text);
                 ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[1]).FRM =
-                    XiLogWmrCalculations.CalculateFRMvalue((DataUnitsEnum)cmbUnits.SelectedValue, (Double)Convert.ToSingle(txtSiteA_FCal.Text));
+                    XiLogWmrCalculations.CalculateFRMvalue((DataUnitsEnum)cmbUnits.SelectedValue, Convert.ToSingle(txtSiteA_FCal.Text));
                 ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[1]).PIR =
                     XiLogWmrCalculations.CalculatePIRvalue((DataUnitsEnum)cmbTotalUnits.SelectedValue,
                     Convert.ToSingle(txtSiteA_FCal.Text));
@@ -1109,7 +1109,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
             {
                 ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[1]).FCAL = Convert.ToSingle(txtSiteB_FCal.Text);
                 ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[1]).FRM =
-                    XiLogWmrCalculations.CalculateFRMvalue((DataUnitsEnum)cmbUnits.SelectedValue, (Double)Convert.ToSingle(txtSiteB_FCal.Text));
+                    XiLogWmrCalculations.CalculateFRMvalue((DataUnitsEnum)cmbUnits.SelectedValue, Convert.ToSingle(txtSiteB_FCal.Text));
                 ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[1]).PIR =
                     XiLogWmrCalculations.CalculatePIRvalue((DataUnitsEnum)cmbTotalUnits.SelectedValue,
                     Convert.ToSingle(txtSiteB_FCal.Text));
@@ -1117,7 +1117,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 
             ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[0]).FCAL = Convert.ToSingle(txtSiteA_FCal.Text);
             ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[0]).FRM =
-                XiLogWmrCalculations.CalculateFRMvalue((DataUnitsEnum)cmbUnits.SelectedValue, (Double)Convert.ToSingle(txtSiteA_FCal.Text));
+                XiLogWmrCalculations.CalculateFRMvalue((DataUnitsEnum)cmbUnits.SelectedValue, Convert.ToSingle(txtSiteA_FCal.Text));
             ((XiLogWMRChannelConfig)a_objWmrLoggerConfig.Channels[0]).PIR =
                 XiLogWmrCalculations.CalculatePIRvalue((DataUnitsEnum)cmbTotalUnits.SelectedValue,
                 Convert.ToSingle(txtSiteA_FCal.Text));
@@ -1161,7 +1161,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
                 // PopulateLoggerConfig. This also happens when data binding and SelectedIndex = 0
                 // in PopulateControl raise the event.
                 if(m_objWMRConfig!=null)
-                    ((XiLogWMRLoggerConfig)m_objWMRConfig).SensorType=
+                    m_objWMRConfig.SensorType=
                         (int)((WmrSensorType)cmbsensorType.SelectedItem).enSensor;
                 switch(((WmrSensorType)cmbsensorType.SelectedItem).enSensor)
                 {
