@@ -108,14 +108,14 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				// fields that ProgramWMR later resets.
 				this.m_objProgressStatusBarPanel = new PWStatusBarPanel();
 
-				System.Windows.Forms.StatusBar statusBar1 = new System.Windows.Forms.StatusBar();
+				System.Windows.Forms.StatusBar objStatusBar = new System.Windows.Forms.StatusBar();
 
 
 				//this script is used to size the width of the status bar panel to the string within
-				System.Drawing.Graphics objGraphics = statusBar1.CreateGraphics();
-				this.m_objProgressStatusBarPanel.Width = (int)(objGraphics.MeasureString("Programming Logging Function", statusBar1.Font).Width ) + 2 + 2;
+				System.Drawing.Graphics objGraphics = objStatusBar.CreateGraphics();
+				this.m_objProgressStatusBarPanel.Width = (int)(objGraphics.MeasureString("Programming Logging Function", objStatusBar.Font).Width ) + 2 + 2;
 				objGraphics.Dispose();
-				statusBar1.Dispose();
+				objStatusBar.Dispose();
 
 				this.m_objStatusBarProgressBar	= new PWStatusBarProgressBar(this.m_objProgressStatusBarPanel, out this.m_objPWStatusBarProgressBarProperties);
 				
@@ -177,8 +177,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			m_objAlarmDetailsControl.PopulateVisual(m_objWmrLoggerConfig);
 
 			m_objSourcePlugIn = a_objSourcePlugIn;
-			object objPlugInDataBase;
-			objPlugInDataBase = WmrPlugIn.GetDatabase(m_objSourcePlugIn, false);
+			object objPlugInDataBase = WmrPlugIn.GetDatabase(m_objSourcePlugIn, false);
 			m_objWmrDataManager = new WmrDataManager(m_objSourcePlugIn, a_objHost, objPlugInDataBase);
 
 			HostAppInfo hostAppInfo = m_objSourcePlugIn.Host.GetAppInfo();
@@ -387,7 +386,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			}
 			catch (Exception exc)
 			{
-				ModelessMessageBox.Show(exc.Message.ToString(), resourceManager.GetString("srProgram"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				ModelessMessageBox.Show(exc.Message, resourceManager.GetString("srProgram"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 			finally
 			{
@@ -564,12 +563,12 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				Thread.CurrentThread.CurrentUICulture = new CultureInfo(ProgramForm.DEFAULT_CULTURE);
 				
 				XiLogWMRLoggingFunctionConfig[] objLoggingFunctionConfigChannel1 = new XiLogWMRLoggingFunctionConfig[3];
-				// The cast requires Channels to be an ArrayList holding at least two channel
-				// configs. Index 0 and 1 fill three logging function slots each.
-				m_objWmrDataManager.PopulateLoggingFunctionConfiguration(objLoggingFunctionConfigChannel1, (XiLogWMRChannelConfig)((ArrayList)a_objWMRConfig.Channels)[0], a_objWMRConfig);
+				// Channels must hold at least two channel configs. Index 0 and 1 fill three logging
+				// function slots each.
+				m_objWmrDataManager.PopulateLoggingFunctionConfiguration(objLoggingFunctionConfigChannel1, (XiLogWMRChannelConfig)a_objWMRConfig.Channels[0], a_objWMRConfig);
 
 				XiLogWMRLoggingFunctionConfig[] objLoggingFunctionConfigChannel2 = new XiLogWMRLoggingFunctionConfig[3];
-				m_objWmrDataManager.PopulateLoggingFunctionConfiguration(objLoggingFunctionConfigChannel2, (XiLogWMRChannelConfig)((ArrayList)a_objWMRConfig.Channels)[1], a_objWMRConfig);
+				m_objWmrDataManager.PopulateLoggingFunctionConfiguration(objLoggingFunctionConfigChannel2, (XiLogWMRChannelConfig)a_objWMRConfig.Channels[1], a_objWMRConfig);
 
 				// bDoRemote is true only when a remote database is in use and SaveRemote agreed.
 				// Otherwise the save goes through the plug-in's own database, which needs the
@@ -727,12 +726,12 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 					//defines a period every day at the defined hour
 					//is done by checking the day if it is not the day defined program the logger in the next day
 
-					if (m_objWmrLoggerConfig.Period == 1)
+					if (m_objWmrLoggerConfig.Period == (int)TransmitPeriod.MessageTransmitTimePeriod.Monthly)
 					{
 						DateTime objTime = DateTime.Now;
 						objTime = objTime.AddDays(1);
-						int intCorrentDay = objTime.Day;
-						if (m_objWmrLoggerConfig.Day != intCorrentDay)
+						int intNextDay = objTime.Day;
+						if (m_objWmrLoggerConfig.Day != intNextDay)
 						{
 							if (ModelessMessageBox.Show(this, string.Format("{0} {1}\n {2}", resourceManager.GetString("srTransmitSet"), m_objWmrLoggerConfig.Day, resourceManager.GetString("srContinue")), "", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) == DialogResult.No)
 							{
@@ -819,7 +818,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			}
 			catch (Exception exc)
 			{
-				MessageBox.Show(exc.Message.ToString(), resourceManager.GetString("srProgram"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(exc.Message, resourceManager.GetString("srProgram"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 		#endregion
@@ -878,7 +877,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			}
 			catch (Exception exc)
 			{
-				MessageBox.Show(exc.Message.ToString(), resourceManager.GetString("srProgram"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+				MessageBox.Show(exc.Message, resourceManager.GetString("srProgram"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 			}
 		}
 		#endregion
@@ -901,32 +900,32 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 				{
 					case enProgressType.SetProgressText:
 					{
-						Progress_SetText objText = new Progress_SetText(this.SetTextDelegate);
-						this.BeginInvoke(objText, new object[]{ e.ProgressValue });
+						Progress_SetText objSetText = new Progress_SetText(this.SetTextDelegate);
+						this.BeginInvoke(objSetText, new object[]{ e.ProgressValue });
 						break;
 					}
 					case enProgressType.SetProgressValue:
 					{
-						Progress_SetValue objText = new Progress_SetValue(this.SetValueDelegate);
-						this.BeginInvoke(objText, new object[]{ Convert.ToInt32(e.ProgressValue) });
+						Progress_SetValue objSetValue = new Progress_SetValue(this.SetValueDelegate);
+						this.BeginInvoke(objSetValue, new object[]{ Convert.ToInt32(e.ProgressValue) });
 						break;
 					}
 					case enProgressType.SetProgressMax:
 					{
-						Progress_SetMax objString = new Progress_SetMax(this.SetMaxValueDelegate);
-						this.BeginInvoke(objString, new object[]{ Convert.ToInt32(e.ProgressValue) });
+						Progress_SetMax objSetMax = new Progress_SetMax(this.SetMaxValueDelegate);
+						this.BeginInvoke(objSetMax, new object[]{ Convert.ToInt32(e.ProgressValue) });
 						break;
 					}
 					case enProgressType.Increment:
 					{
-						Progress_Increment objText = new Progress_Increment(this.IncrementDelegate);
-						this.BeginInvoke(objText);
+						Progress_Increment objIncrement = new Progress_Increment(this.IncrementDelegate);
+						this.BeginInvoke(objIncrement);
 						break;
 					}
 					case enProgressType.SetProgressClear:
 					{
-						Progress_Clear objString = new Progress_Clear(this.ClearDelegate);
-						this.BeginInvoke(objString);
+						Progress_Clear objClear = new Progress_Clear(this.ClearDelegate);
+						this.BeginInvoke(objClear);
 						break;
 					}
 				}
