@@ -83,8 +83,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		        m_SaveRemote = PrimeWorks.CommonData.LoggerConfig.SaveRemote();
 		    }
 
-		    var rb = WmrPlugIn.GetDatabase(a_objSourcePlugIn, m_SaveRemote);
-            m_objWmrDataManger = new WmrDataManager(a_objSourcePlugIn, a_objHost, rb);
+		    var objDataBase = WmrPlugIn.GetDatabase(a_objSourcePlugIn, m_SaveRemote);
+            m_objWmrDataManger = new WmrDataManager(a_objSourcePlugIn, a_objHost, objDataBase);
 
 			// The remote control's channel is set before PopulateControl, which decides whether
 			// the local or the remote control is shown.
@@ -93,7 +93,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			PopulateControl(a_objSourcePlugIn, a_objHost, a_objWmrLogger);
 
 			primeWorksHeader1.LabelText = string.Format("{0} : {1}", resourceManager.GetString("srReadback"), a_strSiteName);
-			m_objWmrDataManger.ProgressBarUpdate += new WmrDataManager.ProgressBarUpdateEventHandler(objWmrProcess_ProgressBarUpdate);
+			m_objWmrDataManger.ProgressBarUpdate += new WmrDataManager.ProgressBarUpdateEventHandler(m_objWmrDataManger_ProgressBarUpdate);
 		}
 
 		/// <summary>
@@ -198,7 +198,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// </summary>
 		private void ReadBackLocal()
 		{
-			System.Globalization.CultureInfo customCulture =  System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Globalization.CultureInfo objPreviousCulture =  System.Threading.Thread.CurrentThread.CurrentCulture;
 			try
 			{
 				// The read runs under en-GB, so anything culture-sensitive inside ReadBackWMRLocal
@@ -227,14 +227,13 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			}
 			finally
 			{
-				System.Threading.Thread.CurrentThread.CurrentCulture = customCulture;
+				System.Threading.Thread.CurrentThread.CurrentCulture = objPreviousCulture;
 				// A form closed while the read ran can no longer be invoked.
 				if (m_frmProgress != null && !this.IsDisposed)
 				{
 					// Invoke is synchronous, so the worker waits here until the UI thread has
 					// closed the progress form and re-enabled the button.
-					Progress_Close a_objIAsyncResult = new Progress_Close(ProgressCloseDelegate);
-					this.Invoke(a_objIAsyncResult);			
+					this.Invoke(new Progress_Close(ProgressCloseDelegate));			
 				}
 			}
 		}
@@ -430,7 +429,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			{
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
 				m_btnReadback.Enabled = true;
-				System.Windows.Forms.MessageBox.Show(exc.Message.ToString(), resourceManager.GetString("srReadback"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
+				System.Windows.Forms.MessageBox.Show(exc.Message, resourceManager.GetString("srReadback"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 			}
 		}
 
@@ -490,7 +489,7 @@ PWTabPage[] IPlugInForm.PropertyPages
 /// wait. Updates are ignored when no progress form exists or this form is closed, and unlisted
 /// progress types do nothing.
 /// </summary>
-private void objWmrProcess_ProgressBarUpdate(object sender, ProgressBarUpdateEventArgs e)
+private void m_objWmrDataManger_ProgressBarUpdate(object sender, ProgressBarUpdateEventArgs e)
 {
     if (m_frmProgress == null || this.IsDisposed)
         return;
@@ -498,30 +497,30 @@ private void objWmrProcess_ProgressBarUpdate(object sender, ProgressBarUpdateEve
     switch (e.ProgressType)
     {
         case enProgressType.SetProgressText:
-            Progress_SetText objInit = new Progress_SetText(SetTextDelegate);
-            IAsyncResult objInitIAsyncResult = BeginInvoke(objInit, new object[] { e.ProgressValue });
+            Progress_SetText objSetText = new Progress_SetText(SetTextDelegate);
+            BeginInvoke(objSetText, new object[] { e.ProgressValue });
             break;
 
         case enProgressType.SetProgressValue:
             Progress_SetValue objSet = new Progress_SetValue(SetValueDelegate);
             // Convert.ToInt32 throws if ProgressValue is not numeric, and it rounds fractional
             // values.
-            IAsyncResult objSetIAsyncResult = BeginInvoke(objSet, new object[] { System.Convert.ToInt32(e.ProgressValue) });
+            BeginInvoke(objSet, new object[] { System.Convert.ToInt32(e.ProgressValue) });
             break;
 
         case enProgressType.SetProgressMax:
             Progress_SetMax objSetMax = new Progress_SetMax(SetMaxValueDelegate);
-            IAsyncResult objSetMaxIAsyncResult = BeginInvoke(objSetMax, new object[] { System.Convert.ToInt32(e.ProgressValue) });
+            BeginInvoke(objSetMax, new object[] { System.Convert.ToInt32(e.ProgressValue) });
             break;
 
         case enProgressType.Increment:
             Progress_Increment objInc = new Progress_Increment(IncrementDelegate);
-            IAsyncResult objIncIAsyncResult = BeginInvoke(objInc);
+            BeginInvoke(objInc);
             break;
 
         case enProgressType.SetProgressClear:
             Progress_Clear objClear = new Progress_Clear(ClearDelegate);
-            IAsyncResult objClearIAsyncResult = BeginInvoke(objClear);
+            BeginInvoke(objClear);
             break;
     }
 }

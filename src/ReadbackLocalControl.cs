@@ -186,7 +186,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 			}
 			else
 			{
-				string strMessage = resourceManager.GetString("srStartTimeError");
+				resourceManager.GetString("srStartTimeError");
 			}
 			return bRtnValue;
 		}
