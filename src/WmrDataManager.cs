@@ -765,7 +765,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// <param name="a_intChannel">The channel, 0 (A) or 1 (B).</param>
 		/// <param name="a_strSite">The site the values are stored under (the virtual site for
 		/// channel B of a dual site sensor).</param>
-		/// <param name="a_strUniqueIDForm">The logger's main site (the virtual site's link to it
+		/// <param name="a_strMainSiteName">The logger's main site (the virtual site's link to it
 		/// is kept by DataBase.CheckForVirtualConfig).</param>
 		/// <param name="a_dtmStart">The time of the first value.</param>
 		/// <param name="a_intUnits">The units of the report's values (int DataUnitsEnum): the
@@ -778,7 +778,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// <param name="a_objHost">The host (not needed: the plug-in's database is used).</param>
 		/// <param name="a_strMeterNumber">The meter the report is for (not stored).</param>
 		/// <returns>True when values were stored.</returns>
-		public static bool SaveSMSLoggedData(int a_intChannel, string a_strSite, string a_strUniqueIDForm, DateTime a_dtmStart,
+		public static bool SaveSMSLoggedData(int a_intChannel, string a_strSite, string a_strMainSiteName, DateTime a_dtmStart,
 			int a_intUnits, int a_intTotalUnits, MessageFormat.MessageFormatEnum a_enMessageType, double[] a_arrValues,
 			IPlugBI a_objPlugIn, IHostBI a_objHost, string a_strMeterNumber)
 		{
@@ -870,10 +870,9 @@ namespace Valmebex.Logger.XiLog.Wmr.UI
 		/// </summary>
 		private static string GetGroupDescription(string a_strGroup)
 		{
-			string strKey = a_strGroup;
-			if (strKey == XiLogWmrPropertyChecker.GROUP_FLI_A || strKey == XiLogWmrPropertyChecker.GROUP_FLI_B)
-				return string.Format("{0} {1}", resourceManager.GetString("srGroupFLI"), strKey == XiLogWmrPropertyChecker.GROUP_FLI_A ? "A" : "B");
-			return resourceManager.GetString("srGroup" + strKey);
+			if (a_strGroup == XiLogWmrPropertyChecker.GROUP_FLI_A || a_strGroup == XiLogWmrPropertyChecker.GROUP_FLI_B)
+				return string.Format("{0} {1}", resourceManager.GetString("srGroupFLI"), a_strGroup == XiLogWmrPropertyChecker.GROUP_FLI_A ? "A" : "B");
+			return resourceManager.GetString("srGroup" + a_strGroup);
 		}
 
 		/// <summary>The field at the index, "" when there are fewer fields.</summary>

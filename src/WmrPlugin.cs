@@ -139,8 +139,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
             if (GetGSMOrInternetCommunications() == CommsType.GSM) {
                 SMSProperties objSMSProperties = new SMSProperties();
                 // The GSM logger gets the EnableSMS flag. The Internet logger is built without it.
-                bool blnEnableComnet = objSMSProperties.EnableSMS;
-                m_objWmrSMSLogger = new WmrLogger(CommsType.GSM, blnEnableComnet);
+                m_objWmrSMSLogger = new WmrLogger(CommsType.GSM, objSMSProperties.EnableSMS);
             }
             else {
                 m_objWmrSMSLogger = new WmrLogger(CommsType.Internet);
@@ -410,45 +409,45 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
         /// </summary>
         /// <param name="a_PhoneNumber">The phone number being used</param>
         /// <param name="a_blnCreateIfDoesntExist">Create the WMR Logger if it doesn't exist</param>
-        /// <param name="objPW">Returns the PWObject associated with the phone number</param>
+        /// <param name="a_objPW">Returns the PWObject associated with the phone number</param>
         /// <returns>Object holding the WMR Logger information</returns>
         XiLogWMRLoggerConfig FindLoggerByPhoneNumber(PhoneNumber a_PhoneNumber, bool a_blnCreateIfDoesntExist, ref PWObject a_objPW) {
 
-            XiLogWMRLoggerConfig objWMRLogger = null;
+            XiLogWMRLoggerConfig objWmrConfig = null;
 
             // Only the first site with this phone number is used. If no site is found, a_objPW
             // keeps whatever the caller passed in.
-            ArrayList objReturn = m_objDataBase.Manager.LookUpPhoneNumberSites(a_PhoneNumber);
+            ArrayList arSites = m_objDataBase.Manager.LookUpPhoneNumberSites(a_PhoneNumber);
 
-            if (objReturn.Count > 0) {
-                a_objPW = (PWObject)objReturn[0];
+            if (arSites.Count > 0) {
+                a_objPW = (PWObject)arSites[0];
             }
 
             //find the Logger that has a phone number matching this one
             if (a_objPW != null) {
-                objWMRLogger = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData(a_objPW, typeof(XiLogWMRLoggerConfig));
+                objWmrConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData(a_objPW, typeof(XiLogWMRLoggerConfig));
             }
 
             //if it didn't find a WMR loggger with this phone number, and the bool is chosen, we'll add one.
-            if (a_blnCreateIfDoesntExist && objWMRLogger == null) {
+            if (a_blnCreateIfDoesntExist && objWmrConfig == null) {
 
-                WmrDataManager.CreatWMRLoggerConfig(ref objWMRLogger);
+                WmrDataManager.CreatWMRLoggerConfig(ref objWmrConfig);
 
                 //if the pwobject is not null then we know the phone number is associcated to a site
                 if (a_objPW != null) {
-                    objWMRLogger.SiteName = a_objPW.Name;
-                    objWMRLogger.PhoneNumber = a_objPW.PhoneNumber;
+                    objWmrConfig.SiteName = a_objPW.Name;
+                    objWmrConfig.PhoneNumber = a_objPW.PhoneNumber;
                 }
                 else // if a pwobject was not found, must be a unknown phone number, something is better than nothing, create a object with the phone number
                 {
-                    objWMRLogger.SiteName = a_PhoneNumber.LocalNumber;
-                    objWMRLogger.PhoneNumber = a_PhoneNumber.LocalNumber;
+                    objWmrConfig.SiteName = a_PhoneNumber.LocalNumber;
+                    objWmrConfig.PhoneNumber = a_PhoneNumber.LocalNumber;
                 }
-                SaveConfig(objWMRLogger);
+                SaveConfig(objWmrConfig);
             }
 
             // Returns null when nothing is found and creation was not asked for.
-            return objWMRLogger; //if null, something is wrong
+            return objWmrConfig; //if null, something is wrong
         }
 
         /// <summary>
@@ -642,7 +641,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
 
             // Assumes the site has a WMR config. A null result throws here, and the exception is
             // not caught in this handler.
-            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData((PWObject)e.PWObject, typeof(XiLogWMRLoggerConfig));
+            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData(e.PWObject, typeof(XiLogWMRLoggerConfig));
 
             m_strPhoneNumber = objWMRConfig.PhoneNumber;
             m_strSiteName = e.PWObject.Name;
@@ -659,7 +658,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
             ProgramMenus(false);
             SetGSMOrInternetCommunications();
 
-            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData((PWObject)e.PWObject, typeof(XiLogWMRLoggerConfig));
+            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData(e.PWObject, typeof(XiLogWMRLoggerConfig));
 
             m_strPhoneNumber = objWMRConfig.PhoneNumber;
             m_strSiteName = e.PWObject.Name;
@@ -676,7 +675,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
             ReadbackMenus(false);
             SetGSMOrInternetCommunications();
 
-            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData((PWObject)e.PWObject, typeof(XiLogWMRLoggerConfig));
+            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData(e.PWObject, typeof(XiLogWMRLoggerConfig));
 
             m_strPhoneNumber = objWMRConfig.PhoneNumber;
             m_strSiteName = e.PWObject.Name;
@@ -693,7 +692,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
             ReadbackMenus(false);
             m_enCommsType = CommsType.Serial;
 
-            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData((PWObject)e.PWObject, typeof(XiLogWMRLoggerConfig));
+            XiLogWMRLoggerConfig objWMRConfig = (XiLogWMRLoggerConfig)m_objDataBase.GetConfigData(e.PWObject, typeof(XiLogWMRLoggerConfig));
 
             m_strPhoneNumber = objWMRConfig.PhoneNumber;
             m_strSiteName = e.PWObject.Name;
@@ -707,7 +706,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     PWObject objPW = null;
                     XiLogWMRLoggerConfig objWmrConfig = FindLoggerByPhoneNumber(e.PhoneNumber, true, ref objPW);
 
-                    bool blnResentNames = false;
+                    bool blnSiteRenamed = false;
 
                     // A changed site name A means the logger now reports under another site. The
                     // config is first saved with a blank phone number so the old site no longer
@@ -720,7 +719,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                         objWmrConfig.PhoneNumber = strPhoneNumber;
                         // Forces the lookup further down to find or create the site by its new
                         // name instead of reusing the PWObject found by phone number.
-                        blnResentNames = true;
+                        blnSiteRenamed = true;
                     }
 
                     objWmrConfig.SiteName = e.SiteNameA;
@@ -734,7 +733,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     // name through FindObject with its last argument true. It then gets a
                     // "MainSite" custom value, through the indexer because a site found by name
                     // may already have one.
-                    if (objPW == null || blnResentNames) {
+                    if (objPW == null || blnSiteRenamed) {
                         PWObject pwobjBaseObject = m_objDataBase.FindObject(objWmrConfig.SiteName, ObjectType.Site, m_objDataBase.RootPWObject, true);
                         pwobjBaseObject.CustomValues["MainSite"] = objWmrConfig.SiteName;
                     }
@@ -773,16 +772,16 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     // Starts as the sender's local number, so data is still stored under the
                     // number when no config can be found.
                     String strSite = e.PhoneNumber.LocalNumber;
-                    string strUniqueIDForm = strSite;
+                    string strMainSiteName = strSite;
 
                     XiLogWMRLoggerConfig objWmrConfig;
                     objWmrConfig = FindLoggerByPhoneNumber(e.PhoneNumber, true);
 
                     if (objWmrConfig != null) {
-                        strUniqueIDForm = objWmrConfig.SiteName;
+                        strMainSiteName = objWmrConfig.SiteName;
 
                         // For a dual sensor, channel 1 data goes to the virtual site B and every
-                        // other channel goes to site A. strUniqueIDForm always stays the main site
+                        // other channel goes to site A. strMainSiteName always stays the main site
                         // name.
                         if (objWmrConfig.SensorType == (int)WmrSensorType.SensorEnum.sensDualsite) //Dual sensor
                         {
@@ -811,7 +810,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     // The report is saved under strSite, which is the virtual site for channel 1
                     // of a dual sensor. The success message is shown only when the save returns
                     // true.
-                    if (WmrDataManager.SaveSMSLoggedData(e.Channel, strSite, strUniqueIDForm, e.StartDateTime, e.Units,
+                    if (WmrDataManager.SaveSMSLoggedData(e.Channel, strSite, strMainSiteName, e.StartDateTime, e.Units,
                        e.FlowTotalUnits, e.enMessageType, e.DataValues, this, m_objHost, e.MeterNumber)) {
                         string strMessage = string.Format("{0} {1} : {2} : {3}", strSite,
                                                                              m_objLanguageManager.GetString("srReportMessageReceived"),
@@ -870,17 +869,17 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
 
                     // Assumes Channels is an ArrayList with at least two entries: index 0 is
                     // channel A and index 1 is channel B. Fewer entries throw into the catch.
-                    XiLogWMRChannelConfig channelConfigA = ((XiLogWMRChannelConfig)((ArrayList)objWmrConfig.Channels)[0]);
-                    XiLogWMRChannelConfig channelConfigB = ((XiLogWMRChannelConfig)((ArrayList)objWmrConfig.Channels)[1]);
+                    XiLogWMRChannelConfig channelConfigA = ((XiLogWMRChannelConfig)objWmrConfig.Channels[0]);
+                    XiLogWMRChannelConfig channelConfigB = ((XiLogWMRChannelConfig)objWmrConfig.Channels[1]);
                     channelConfigA.FlashFire = e.FlashFire_A;
                     channelConfigB.FlashFire = e.FlashFire_B;
                     channelConfigA.FRM = e.FRM_A;
-                    channelConfigA.PIR = (double)e.PIR_A;
+                    channelConfigA.PIR = e.PIR_A;
                     // Both channels get the same sensor name, because the response carries one
                     // sensor type for the whole logger.
                     channelConfigA.SensorName = ((WmrSensorType.SensorEnum)e.SensorType).ToString();
                     channelConfigB.SensorName = ((WmrSensorType.SensorEnum)e.SensorType).ToString();
-                    channelConfigB.PIR = (double)e.PIR_B;
+                    channelConfigB.PIR = e.PIR_B;
                     channelConfigB.FRM = e.FRM_B;
 
                     objWmrConfig.SensorType = e.SensorType;
@@ -918,7 +917,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                         if (objPWSite != null) {
                             // The file checked is named after the associated site plus
                             // ".virtual.setup.xml", inside that site's own folder.
-                            m_objDataBase.CheckForVirtualConfig(objPWSite, Path.Combine(m_objDataBase.GetSitePath(objPWSite), DataBase.GetAssociatedSite((PWObject)objPWSite) + ".virtual.setup.xml"));
+                            m_objDataBase.CheckForVirtualConfig(objPWSite, Path.Combine(m_objDataBase.GetSitePath(objPWSite), DataBase.GetAssociatedSite(objPWSite) + ".virtual.setup.xml"));
                         }
                     }
                 }
@@ -936,7 +935,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                 try {
                     XiLogWMRLoggerConfig objWmrConfig = FindLoggerByPhoneNumber(e.PhoneNumber, true);
 
-                    ((XiLogWMRChannelConfig)((ArrayList)objWmrConfig.Channels)[e.Channel]).MeterFlowIndex = e.TotalVolume;
+                    ((XiLogWMRChannelConfig)objWmrConfig.Channels[e.Channel]).MeterFlowIndex = e.TotalVolume;
 
                     if (SaveConfig(objWmrConfig)) {
                         string strMessage = string.Format("{0} {1}: {2}", objWmrConfig.SiteName,
@@ -1018,7 +1017,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     // MessageReceiveTime only carries a time of day. The received TimeSpan is
                     // added to 1 January 2000, the date the General page's time pickers use, so a
                     // ReceiveTime of 14:30 is stored as 1 January 2000, 14:30.
-                    objWmrConfig.MessageReceiveTime = new DateTime(2000, 1, 1);
+                    objWmrConfig.MessageReceiveTime = XiLogWMRLoggerConfig.TIME_BASE_DATE;
                     objWmrConfig.MessageReceiveTime = objWmrConfig.MessageReceiveTime.Add(e.ReceiveTime);
 
                     if (SaveConfig(objWmrConfig) == true) {
@@ -1166,8 +1165,8 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                                             e.RegisteredAverage, strSignalStrengthMessage,
                                             m_objLanguageManager.GetString("srCommissioningModeOffMsg"));
 
-                ShowSignalMessage pdelDelegate = new ShowSignalMessage(SignalResultsReceived);
-                m_objHost.MainForm.Invoke(pdelDelegate, new object[] { strMessage,
+                ShowSignalMessage showSignalMessage = new ShowSignalMessage(SignalResultsReceived);
+                m_objHost.MainForm.Invoke(showSignalMessage, new object[] { strMessage,
                                                                         m_objLanguageManager.GetString("srWMRSignalTest"),
                                                                         e.PhoneNumber.LocalNumber });
 
@@ -1194,7 +1193,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                     EventEntry eventEntry = null;
 
                     XiLogWMRLoggerConfig loggerInfo = null;
-                    ArrayList list = new ArrayList();
+                    ArrayList arEvents = new ArrayList();
 
 
                     // An alarm type not listed here leaves eventEntry null, and that null is added
@@ -1250,9 +1249,9 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                             break;
                     }
 
-                    list.Add(eventEntry);
+                    arEvents.Add(eventEntry);
 
-                    eventData = new EventData(list);
+                    eventData = new EventData(arEvents);
 
                     // find an appropriate Site
                     loggerInfo = FindLoggerByPhoneNumber(e.PhoneNumber, true);
@@ -1382,7 +1381,6 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                         break;
 
                     case FormID.SignalStrength:
-                        SignalStrengthTestForm objSignalStrengthTestForm;
                         // Over GSM, the user is told to turn commissioning mode on before the
                         // signal test form opens. MessageBox here is modal, unlike the
                         // ModelessMessageBox used elsewhere.
@@ -1390,8 +1388,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
                             MessageBox.Show(m_objHost.MainForm, m_objLanguageManager.GetString("srCommissionModeOn"),
                                 m_objLanguageManager.GetString("srSignalStrength"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
-                        objSignalStrengthTestForm = new SignalStrengthTestForm(this, objWMRLoggerService, m_strSiteName);
-                        objPlugInForm = objSignalStrengthTestForm;
+                        objPlugInForm = new SignalStrengthTestForm(this, objWMRLoggerService, m_strSiteName);
                         break;
 
                     case FormID.EnterPhoneNumber:
@@ -1424,7 +1421,7 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
 
                 case "getstandbytimes":
                     //will only work if this is a site of this format. all other requests will be rejected
-                    if (((PWObject)(a_objPlugCommand.ArgIn as PWObject).GetAssociatedSite()).LoggerFamily == WmrDataManager.WMR_NAME) {
+                    if ((a_objPlugCommand.ArgIn as PWObject).GetAssociatedSite().LoggerFamily == WmrDataManager.WMR_NAME) {
                         //by passing this as null, the validation server will simply send the standby time
                         a_objPlugCommand.ArgOut = null;
                         return true;
@@ -1548,13 +1545,13 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
         /// <param name="strPhoneNumber">The remote phone number</param>
         private void TestResults_YesClickedEvent(string strPhoneNumber) {
             //temporarily change the phone number of the logger to who sent the SMS
-            String strTemp = m_objWmrSMSLogger.LoggerPhoneNumber;
+            String strSavedPhoneNumber = m_objWmrSMSLogger.LoggerPhoneNumber;
             m_objWmrSMSLogger.LoggerPhoneNumber = strPhoneNumber;
 
             m_objWmrSMSLogger.SetCommissioningMode(false);
 
             //change it back
-            m_objWmrSMSLogger.LoggerPhoneNumber = strTemp;
+            m_objWmrSMSLogger.LoggerPhoneNumber = strSavedPhoneNumber;
         }
 
         private void TestReceived_YesClickedEvent(string strPhoneNumber) {
@@ -1566,13 +1563,13 @@ namespace Valmebex.Logger.XiLog.Wmr.UI {
             }
 
             //temporarily change the phone number of the logger to who sent the SMS
-            String strTemp = m_objWmrSMSLogger.LoggerPhoneNumber;
+            String strSavedPhoneNumber = m_objWmrSMSLogger.LoggerPhoneNumber;
             m_objWmrSMSLogger.LoggerPhoneNumber = strPhoneNumber;
 
             m_objWmrSMSLogger.RequestSignalTestResults();
 
             //change it back
-            m_objWmrSMSLogger.LoggerPhoneNumber = strTemp;
+            m_objWmrSMSLogger.LoggerPhoneNumber = strSavedPhoneNumber;
         }
 
         PWStatusBarPanel[] IPlugBI.StatusBarPanels { get { return null; } }
