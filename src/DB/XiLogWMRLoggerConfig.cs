@@ -47,11 +47,11 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 			HostNumber = "";
 			Network = "";
 			useXMS = false;
-			ReportType = 1;
+			ReportType = (int)MessageFormat.MessageFormatEnum.Format1;
 			MessageTransmitTime = TIME_BASE_DATE.AddHours(7);
 			MessageReceiveTime = TIME_BASE_DATE.AddHours(10);
 			MinFlowRateWindow = TIME_BASE_DATE.AddHours(2);
-			Period = 0;
+			Period = (int)TransmitPeriod.MessageTransmitTimePeriod.Daily;
 			Day = 1;
 			EnableSMSReceipt = true;
 			SMSReportFlag = 1;
@@ -310,10 +310,10 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 			set { SetValue("useXMS", value); }
 		}
 
-		/// <summary>The report format, an int MessageFormat.MessageFormatEnum (1 = Format1).</summary>
+		/// <summary>The report format, an int MessageFormat.MessageFormatEnum.</summary>
 		public int ReportType
 		{
-			get { return GetValue("ReportType", 1); }
+			get { return GetValue("ReportType", (int)MessageFormat.MessageFormatEnum.Format1); }
 			set { SetValue("ReportType", value); }
 		}
 
@@ -341,7 +341,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		/// <summary>The transmit period, an int TransmitPeriod.MessageTransmitTimePeriod.</summary>
 		public int Period
 		{
-			get { return GetValue("Period", 0); }
+			get { return GetValue("Period", (int)TransmitPeriod.MessageTransmitTimePeriod.Daily); }
 			set { SetValue("Period", value); }
 		}
 

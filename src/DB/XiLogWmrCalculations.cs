@@ -43,7 +43,7 @@ namespace Valmebex.Logger.XiLog.Wmr.DB
 		{
 			if (a_fltFCal == 0f)
 				return 0.0;
-			return new DataUnitsType(a_enTotalUnits).Factor / (double)a_fltFCal;
+			return new DataUnitsType(a_enTotalUnits).Factor / a_fltFCal;
 		}
 
 		/// <summary>
